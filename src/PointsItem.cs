@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace BugAcademy
+{
+    public class PointsItem : MyMonoBehaviour
+    {
+        public int points;
+    }
+}
