@@ -15,7 +15,7 @@ namespace BugAcademy
 
 				public float showDuration = 5f;
 
-				private Player rePlayer;
+				private Rewired.Player rePlayer;
 
 				private AsyncOperation asyncLoad;
 

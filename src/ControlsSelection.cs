@@ -21,7 +21,7 @@ namespace BugAcademy
         public int actionId;
         public AxisRange axisRange;
         public GameObject pressObject;
-        public Player player;
+        public Rewired.Player player;
 
         private List<Data> dataList = null;
 
@@ -86,7 +86,7 @@ namespace BugAcademy
         /// Stops the old mappers before replacing them, so none keeps listening on a map that is
         /// gone.
         /// </summary>
-        public void Reload(List<ControllerWithMap> controllers, Player player)
+        public void Reload(List<ControllerWithMap> controllers, Rewired.Player player)
         {
             if (this.dataList != null)
             {

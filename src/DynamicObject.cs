@@ -16,6 +16,7 @@ namespace BugAcademy
 		/// </summary>
 		public enum Type
 		{
+			AnyType = -1,
 			None = 0,
 			Bug = 1000,
 			Animal = 2000,

@@ -23,7 +23,7 @@ namespace BugAcademy
 
         private List<string> options;
         private int index;
-        private Player rePlayer;
+        private Rewired.Player rePlayer;
 
         private bool selected;
 

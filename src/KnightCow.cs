@@ -58,7 +58,7 @@ namespace BugAcademy
 					}
 					if (activeObject != null)
 					{
-						activeObject.Activate();
+						activeObject.Activate(true);
 					}
 					// The press is only recorded here and applied in FixedUpdate, where physics
 					// forces are applied.

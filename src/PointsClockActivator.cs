@@ -30,9 +30,9 @@ namespace BugAcademy
                 starIndicators[i].transform.localEulerAngles = eulerAnglesMin + (eulerAnglesMax - eulerAnglesMin) * thresholds[i];
             }
 
-            // In dexterity mode the angles are swapped after the marks are placed and the board is
+            // In the lower-is-better timed mode the angles are swapped after the marks are placed and the board is
             // mirrored in x, so the arrow runs the other way.
-            if (LevelProgress.GetScoreMode(progress.levelId) == ScoreMode.Dexterity)
+            if (LevelProgress.GetScoreMode(progress.levelId) == LevelProgress.ScoreMode.TimeForwardLowerBetter)
             {
                 Vector3 temp = eulerAnglesMin;
                 eulerAnglesMin = eulerAnglesMax;

@@ -15,7 +15,7 @@ namespace BugAcademy
             MeshFilter meshFilter = GetComponent<MeshFilter>();
             Mesh mesh = Instantiate(originalMesh);
             Vector2[] uv2 = new Vector2[mesh.vertices.Length];
-            for (int i = 0; i < mesh.uv2.Length; i++)
+            for (int i = 0; i < uv2.Length; i++)
             {
                 uv2[i] = new Vector2((colorPosition.x * 2 + 1) / size, (colorPosition.y * 2 + 1) / size);
             }

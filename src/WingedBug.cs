@@ -69,7 +69,7 @@ namespace BugAcademy
 
 			Vector3 finalMoveVector = (this.controls == null ? Vector3.zero : controls.moveVector) * GetMoveForceStrength();
 
-			if (IsSleeping == false && bugToFollow != null && bugToFollow.isDestroyed == false && bugToFollow != this)
+			if (PullForceEnabled && IsSleeping == false && bugToFollow != null && bugToFollow.isDestroyed == false && bugToFollow != this)
 			{
 				Vector3 pullVector = bugToFollow.mainRigidbody.transform.position - this.mainRigidbody.transform.position;
 				float pullVectorMagnitude = pullVector.magnitude;

@@ -1,0 +1,27 @@
+using TMPro;
+
+namespace BugAcademy
+{
+	/// <summary>
+	/// HUD box showing the running time or points of the level.
+	/// </summary>
+	public class StatsPanel : MyMonoBehaviour
+	{
+		public TMP_Text label;
+
+		private string _text = string.Empty;
+
+		public string text
+		{
+			get { return _text; }
+			set
+			{
+				_text = value;
+				if (label == null)
+					label = GetComponentInChildren<TMP_Text>();
+				if (label != null)
+					label.text = value;
+			}
+		}
+	}
+}

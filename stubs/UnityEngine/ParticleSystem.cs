@@ -1,0 +1,128 @@
+// Stand-in for UnityEngine.ParticleSystem and its modules, ParticleSystemStopAction and ParticleSystemStopBehavior (engine
+// rendering placeholder): no particles are simulated; the system keeps its play state and module values (the module
+// structs write through to their system), and applies its stop action when stopped.
+using System;
+
+namespace UnityEngine
+{
+	public enum ParticleSystemStopAction
+	{
+		None = 0,
+		Disable = 1,
+		Destroy = 2,
+		Callback = 3
+	}
+
+	public enum ParticleSystemStopBehavior
+	{
+		StopEmittingAndClear = 0,
+		StopEmitting = 1
+	}
+
+	public sealed class ParticleSystem : Component
+	{
+		private MinMaxCurve m_StartSize = new MinMaxCurve(1f);
+		private MinMaxCurve m_StartSpeed = new MinMaxCurve(5f);
+		private ParticleSystemStopAction m_StopAction;
+		private MinMaxCurve m_RateOverTime = new MinMaxCurve(10f);
+		private MinMaxGradient m_ColorOverLifetime = new MinMaxGradient(Color.white);
+		private float m_SizeMultiplier = 1f;
+
+		public bool isPlaying { get; private set; }
+
+		public MainModule main => new MainModule(this);
+		public EmissionModule emission => new EmissionModule(this);
+		public ColorOverLifetimeModule colorOverLifetime => new ColorOverLifetimeModule(this);
+		public SizeOverLifetimeModule sizeOverLifetime => new SizeOverLifetimeModule(this);
+
+		/// <summary>Plays the system and the systems below it.</summary>
+		public void Play()
+		{
+			foreach (ParticleSystem system in GetComponentsInChildren<ParticleSystem>())
+				system.isPlaying = true;
+			isPlaying = true;
+		}
+
+		public void Stop() => Stop(true, ParticleSystemStopBehavior.StopEmitting);
+
+		/// <summary>Stops the system (and, with withChildren, the systems below it); the stop action then applies to each.</summary>
+		public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior)
+		{
+			if (withChildren)
+			{
+				foreach (ParticleSystem child in GetComponentsInChildren<ParticleSystem>())
+				{
+					if (child != this)
+						child.Stop(false, stopBehavior);
+				}
+			}
+			if (!isPlaying)
+				return;
+			isPlaying = false;
+			if (m_StopAction == ParticleSystemStopAction.Disable)
+				gameObject.SetActive(false);
+			else if (m_StopAction == ParticleSystemStopAction.Destroy)
+				Object.Destroy(gameObject);
+		}
+
+		public struct MinMaxCurve
+		{
+			public float constantMin;
+			public float constantMax;
+
+			public MinMaxCurve(float constant) { constantMin = constant; constantMax = constant; }
+			public MinMaxCurve(float min, float max) { constantMin = min; constantMax = max; }
+
+			public float constant { get { return constantMax; } set { constantMin = value; constantMax = value; } }
+
+			public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
+		}
+
+		public struct MinMaxGradient
+		{
+			public Color colorMin;
+			public Color colorMax;
+
+			public MinMaxGradient(Color color) { colorMin = color; colorMax = color; }
+			public MinMaxGradient(Color min, Color max) { colorMin = min; colorMax = max; }
+
+			public Color color { get { return colorMax; } set { colorMin = value; colorMax = value; } }
+
+			public static implicit operator MinMaxGradient(Color color) => new MinMaxGradient(color);
+		}
+
+		public struct MainModule
+		{
+			private readonly ParticleSystem m_ParticleSystem;
+			internal MainModule(ParticleSystem particleSystem) { m_ParticleSystem = particleSystem; }
+
+			public MinMaxCurve startSize { get { return m_ParticleSystem.m_StartSize; } set { m_ParticleSystem.m_StartSize = value; } }
+			public MinMaxCurve startSpeed { get { return m_ParticleSystem.m_StartSpeed; } set { m_ParticleSystem.m_StartSpeed = value; } }
+			public ParticleSystemStopAction stopAction { get { return m_ParticleSystem.m_StopAction; } set { m_ParticleSystem.m_StopAction = value; } }
+		}
+
+		public struct EmissionModule
+		{
+			private readonly ParticleSystem m_ParticleSystem;
+			internal EmissionModule(ParticleSystem particleSystem) { m_ParticleSystem = particleSystem; }
+
+			public MinMaxCurve rateOverTime { get { return m_ParticleSystem.m_RateOverTime; } set { m_ParticleSystem.m_RateOverTime = value; } }
+		}
+
+		public struct ColorOverLifetimeModule
+		{
+			private readonly ParticleSystem m_ParticleSystem;
+			internal ColorOverLifetimeModule(ParticleSystem particleSystem) { m_ParticleSystem = particleSystem; }
+
+			public MinMaxGradient color { get { return m_ParticleSystem.m_ColorOverLifetime; } set { m_ParticleSystem.m_ColorOverLifetime = value; } }
+		}
+
+		public struct SizeOverLifetimeModule
+		{
+			private readonly ParticleSystem m_ParticleSystem;
+			internal SizeOverLifetimeModule(ParticleSystem particleSystem) { m_ParticleSystem = particleSystem; }
+
+			public float sizeMultiplier { get { return m_ParticleSystem.m_SizeMultiplier; } set { m_ParticleSystem.m_SizeMultiplier = value; } }
+		}
+	}
+}
