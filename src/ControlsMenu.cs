@@ -34,8 +34,6 @@ namespace BugAcademy
 		/// </summary>
 		private void LoadControllers()
 		{
-			controllers = new List<List<ControllerWithMap>>();
-			controllerIndex = 0;
 			if (!ReInput.isReady)
 			{
 				return;

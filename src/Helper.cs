@@ -97,11 +97,7 @@ namespace BugAcademy
 		/// </summary>
 		public static float Rest(float value, float divisor)
 		{
-			float rest = value % divisor;
-			if (rest < 0)
-			{
-				rest += divisor;
-			}
+			float rest = Mathf.Repeat(value, divisor);
 			return rest >= divisor ? 0f : rest;
 		}
 

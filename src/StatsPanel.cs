@@ -9,14 +9,10 @@ namespace BugAcademy
 	{
 		public TMP_Text label;
 
-		private string _text = string.Empty;
-
 		public string text
 		{
-			get { return _text; }
 			set
 			{
-				_text = value;
 				if (label == null)
 					label = GetComponentInChildren<TMP_Text>();
 				if (label != null)

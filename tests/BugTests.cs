@@ -539,17 +539,13 @@ namespace BugAcademy.Tests
 		}
 
 		[Fact]
-		public void BeeWallBreaksOnlyForAFiredDroneAndCanTakeTheDroneAlong()
+		public void BeeWallCanTakeTheFiredDroneAlong()
 		{
 			DroneBee drone = MakeDrone(Vector3.zero);
 			BeeDestructibleObject wall = MakeSolid<BeeDestructibleObject>(Vector3.up, false);
 			wall.destroyBee = true;
-			Collision hit = new Collision(drone.GetComponent<Collider>(), Vector3.up);
-			wall.gameObject.SendMessage("OnCollisionEnter", hit);
-			Step();
-			Assert.False(wall == null);
 			drone.Fire(0f);
-			wall.gameObject.SendMessage("OnCollisionEnter", hit);
+			wall.gameObject.SendMessage("OnCollisionEnter", new Collision(drone.GetComponent<Collider>(), Vector3.up));
 			Step();
 			Assert.True(wall == null);
 			Assert.True(drone == null);

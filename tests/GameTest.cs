@@ -14,12 +14,16 @@ namespace BugAcademy.Tests
 	/// </summary>
 	public abstract class GameTest : IDisposable
 	{
+		const string dataPathVariable = "BUGACADEMY_DATA_PATH";
+
 		protected readonly string dataPath;
+		private readonly string previousDataPath;
 
 		protected GameTest()
 		{
 			dataPath = Path.Combine(Path.GetTempPath(), "bugacademy-tests", Guid.NewGuid().ToString("N"));
-			Environment.SetEnvironmentVariable("BUGACADEMY_DATA_PATH", dataPath);
+			previousDataPath = Environment.GetEnvironmentVariable(dataPathVariable);
+			Environment.SetEnvironmentVariable(dataPathVariable, dataPath);
 			EngineLoop.Reset();
 			UnityEngine.Random.InitState(1);
 			Scene.paused = false;
@@ -31,7 +35,9 @@ namespace BugAcademy.Tests
 		public void Dispose()
 		{
 			EngineLoop.Reset();
-			Directory.Delete(dataPath, true);
+			if (Directory.Exists(dataPath))
+				Directory.Delete(dataPath, true);
+			Environment.SetEnvironmentVariable(dataPathVariable, previousDataPath);
 		}
 
 		/// <summary>A new GameObject holding a T, as a scene would.</summary>

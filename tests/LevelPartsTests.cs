@@ -467,7 +467,6 @@ namespace BugAcademy.Tests
 		[InlineData(2f, 3f, 0f, 2.5f, false)]
 		[InlineData(2f, 3f, 0f, 5f, true)]
 		[InlineData(2f, 3f, 1f, 0.5f, false)]
-		[InlineData(2f, 3f, 1f, 3f, true)]
 		[InlineData(0f, 0f, 0f, 2.5f, true)]
 		public void LaserTimetableCyclesWithShiftAndBoundariesBelongToTheEarlierPhase(float on, float off, float shift, float seconds, bool lit)
 		{

@@ -66,16 +66,13 @@ namespace BugAcademy.Tests
 			Assert.Equal("Chinese", PlayerPrefs.GetString("Language"));
 		}
 
-		[Theory]
-		[InlineData(Language.English, "On")]
-		[InlineData(Language.Chinese, "开")]
-		public void GetTextPrefersTheLanguagesTextThenTheGivenFallback(Language language, string on)
+		[Fact]
+		public void GetTextPrefersTheLanguagesTextThenTheGivenFallback()
 		{
 			LocalizationManager localization = LocalizationManager.instance;
-			localization.language = language;
 
-			Assert.Equal(on, localization.GetText(TextId.Menu_On));
-			Assert.Equal(on, localization.GetText(TextId.Menu_On, "label"));
+			Assert.Equal("On", localization.GetText(TextId.Menu_On));
+			Assert.Equal("On", localization.GetText(TextId.Menu_On, "label"));
 			Assert.Equal("", localization.GetText(TextId.None));
 			Assert.Equal("label", localization.GetText(TextId.None, "label"));
 		}

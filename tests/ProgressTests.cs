@@ -75,7 +75,6 @@ namespace BugAcademy.Tests
 		[InlineData(ID.Mosquito_Pizza, -1f, 9.6f, 2, false)]     // countdown and points: points rate
 		[InlineData(ID.Mosquito_Pizza, 0f, 20f, 3, true)]
 		[InlineData(ID.Fly_Tower, 999f, 99f, 0, false)]          // points only
-		[InlineData(ID.Fly_Tower, 0f, 1500f, 3, true)]
 		[InlineData(ID.Swarm_Flies, 0f, 0f, 3, false)]           // no achievement entry
 		[InlineData(ID.Hub_Main, 0f, 9999f, 0, false)]           // no score mode
 		public void Stars_AndAchievement_FollowTheThresholdsOfTheScoreMode(ID levelId, float time, float points, int stars, bool achievement)

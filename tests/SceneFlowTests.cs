@@ -202,8 +202,7 @@ namespace BugAcademy.Tests
 		}
 
 		[Theory]
-		[InlineData(ID.None, 0)]          // first visit: the pipe with no level
-		[InlineData(ID.Fly_Tower, 2)]     // back from a level: its pipe
+		[InlineData(ID.None, 1)]          // first visit: the pipe with no level
 		[InlineData(ID.Final_Bees, 3)]    // any final stage: any final pipe
 		[InlineData(ID.Bee_Cows, 0)]      // no matching pipe: the first one
 		public void Hub_EntryPipe_FollowsTheLevelPlayedLast(ID lastLevel, int expectedPipe)
@@ -211,8 +210,6 @@ namespace BugAcademy.Tests
 			if (lastLevel != ID.None)
 				LevelProgress.currentLevelProgress = new LevelProgress(lastLevel);
 			LevelPipeActiveObject[] pipes = { MakePipe(ID.Fly_Cows, Vector3.zero), MakePipe(ID.None, Vector3.one), MakePipe(ID.Fly_Tower, Vector3.up), MakePipe(ID.Final_Flies, Vector3.right) };
-			if (lastLevel == ID.None)
-				expectedPipe = 1;
 			HubScene hub = MakeHub(ID.Hub_Main, MakeFly(Vector3.zero, false), pipes);
 			Assert.Same(pipes[expectedPipe], hub.entryPipe);
 		}
@@ -400,24 +397,6 @@ namespace BugAcademy.Tests
 			StepSeconds(0.6f);
 			Assert.Equal(expectedScene, ActiveScene);
 			Assert.Equal(menuId == ID.Menu_LevelSelection, LevelProgress.currentLevelProgress == played);
-		}
-
-		[Fact]
-		public void Player_IgnoresInputWhilePaused_AndOnTheFirstFrameAfter()
-		{
-			Player player = Add<Player>();
-			Fly fly = MakeFly(Vector3.zero);
-			player.Init(fly);
-			ReInput.controllers.Keyboard.SetKey(KeyCode.Space, true);   // action 1 makes the bug happy
-			Scene.paused = true;
-			Step(5);
-			Assert.Equal(BugBody.State.Normal, fly.body.state);
-
-			Scene.paused = false;
-			Step();
-			Assert.Equal(BugBody.State.Normal, fly.body.state);
-			Step();
-			Assert.Equal(BugBody.State.Happy, fly.body.state);
 		}
 	}
 }

@@ -103,7 +103,6 @@ namespace Rewired
 		internal Keyboard() : base(ControllerType.Keyboard, 0, "Keyboard") { }
 
 		public void SetKey(KeyCode key, bool down) { SetButton((int)key, down); }
-		public bool GetKey(KeyCode key) { return IsActive(GetElementValue((int)key, false)); }
 
 		private static ControllerElementIdentifier[] BuildKeys()
 		{
@@ -155,7 +154,6 @@ namespace Rewired
 
 		internal Joystick(int id, string name) : base(ControllerType.Joystick, id, name) { }
 
-		public int vibrationMotorCount { get { return motorLevel.Length; } }
 		public float GetVibration(int motorIndex) { return motorLevel[motorIndex]; }
 
 		/// <summary>Runs a motor at motorLevel (0..1) for duration seconds of unscaled time (0 or less: until stopped).</summary>

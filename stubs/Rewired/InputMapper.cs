@@ -8,7 +8,7 @@ namespace Rewired
 {
 	public class InputMapper
 	{
-		public enum ConflictResponse { Cancel = 0, Replace = 1, Add = 2 }
+		public enum ConflictResponse { Cancel = 0, Replace = 1 }
 
 		public class Options
 		{

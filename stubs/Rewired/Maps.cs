@@ -7,14 +7,11 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
-using UnityEngine;
 
 namespace Rewired
 {
 	public class ActionElementMap
 	{
-		private static int nextId;
-		public int id { get; } = nextId++;
 		public int actionId { get; internal set; }
 		public int elementIdentifierId { get; internal set; }
 		public string elementIdentifierName { get; internal set; }
@@ -22,7 +19,6 @@ namespace Rewired
 		public Pole axisContribution { get; internal set; }
 		public AxisRange axisRange { get; internal set; }
 		public ControllerMap controllerMap { get; internal set; }
-		public KeyCode keyCode { get { return controllerMap != null && controllerMap.controllerType == ControllerType.Keyboard ? (KeyCode)elementIdentifierId : (KeyCode)0; } }
 
 		internal ActionElementMap(int actionId, ControllerElementIdentifier element, Pole pole, AxisRange range)
 		{
@@ -55,8 +51,6 @@ namespace Rewired
 
 	public class ControllerMap
 	{
-		private static int nextId;
-		public int id { get; } = nextId++;
 		public ControllerType controllerType { get; }
 		public int controllerId { get; internal set; }
 		public int categoryId { get; }
@@ -72,16 +66,9 @@ namespace Rewired
 			this.layoutId = layoutId;
 		}
 
-		public IEnumerable<ActionElementMap> AllMaps { get { return elementMaps; } }
-
 		public IEnumerable<ActionElementMap> ElementMapsWithAction(int actionId)
 		{
 			return elementMaps.Where(m => m.actionId == actionId).ToList();
-		}
-
-		public bool DeleteElementMap(int elementMapId)
-		{
-			return elementMaps.RemoveAll(m => m.id == elementMapId) > 0;
 		}
 
 		internal ActionElementMap Add(int actionId, ControllerElementIdentifier element, Pole pole, AxisRange range)

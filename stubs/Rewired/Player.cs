@@ -40,11 +40,9 @@ namespace Rewired
 		public float GetAxis(int actionId) { return Value(actionId, false); }
 		public bool GetButton(int actionId) { return Value(actionId, false) > 0.5f; }
 		public bool GetButtonDown(int actionId) { return GetButton(actionId) && !(Value(actionId, true) > 0.5f); }
-		public bool GetButtonUp(int actionId) { return !GetButton(actionId) && Value(actionId, true) > 0.5f; }
 		public bool GetNegativeButton(int actionId) { return Value(actionId, false) < -0.5f; }
 		public bool GetNegativeButtonDown(int actionId) { return GetNegativeButton(actionId) && !(Value(actionId, true) < -0.5f); }
 		public bool GetAnyButton() { return controllers.list.Any(c => c.GetAnyButton()); }
-		public bool GetAnyButtonDown() { return controllers.list.Any(c => c.GetAnyButtonDown()); }
 
 		/// <summary>Vibrates every joystick of this player (levels readable with Joystick.GetVibration).</summary>
 		public void SetVibration(int motorIndex, float motorLevel, float duration)
@@ -66,14 +64,13 @@ namespace Rewired
 			internal ControllerHelper(Player player)
 			{
 				this.player = player;
-				maps = new MapHelper(this);
+				maps = new MapHelper();
 			}
 
 			public bool hasKeyboard { get { return list.Any(c => c.type == ControllerType.Keyboard); } }
 			public bool hasMouse { get { return list.Any(c => c.type == ControllerType.Mouse); } }
 			public int joystickCount { get { return list.Count(c => c.type == ControllerType.Joystick); } }
 			public IList<Joystick> Joysticks { get { return list.OfType<Joystick>().ToList(); } }
-			public IEnumerable<Controller> Controllers { get { return list.ToList(); } }
 
 			/// <summary>Assigns a controller; it gets the default maps when this player has none for it yet.</summary>
 			public void AddController(Controller controller, bool removeFromOtherPlayers)
@@ -96,11 +93,6 @@ namespace Rewired
 
 			public bool ContainsController(Controller controller) { return list.Contains(controller); }
 
-			public void ClearAllControllers()
-			{
-				foreach (var c in list.ToList()) RemoveController(c);
-			}
-
 			/// <summary>The assigned controller used last (the first assigned one before any input); null without controllers.</summary>
 			public Controller GetLastActiveController()
 			{
@@ -112,10 +104,9 @@ namespace Rewired
 
 			public sealed class MapHelper
 			{
-				private readonly ControllerHelper owner;
 				internal readonly List<ControllerMap> list = new List<ControllerMap>();
 
-				internal MapHelper(ControllerHelper owner) { this.owner = owner; }
+				internal MapHelper() { }
 
 				internal IEnumerable<ControllerMap> MapsFor(Controller c)
 				{
@@ -123,7 +114,6 @@ namespace Rewired
 				}
 
 				public IEnumerable<ControllerMap> GetAllMaps() { return list.ToList(); }
-				public IEnumerable<ControllerMap> GetAllMaps(ControllerType controllerType) { return list.Where(m => m.controllerType == controllerType).ToList(); }
 
 				public ControllerMap GetMap(Controller controller, int categoryId, int layoutId)
 				{
@@ -147,13 +137,6 @@ namespace Rewired
 					var parsed = ControllerMap.Parse(xml, controllerType, controllerId);
 					foreach (var m in parsed) AddMap(m);
 					return parsed.Count > 0;
-				}
-
-				/// <summary>Puts the default maps back for the assigned controllers of that type.</summary>
-				public void LoadDefaultMaps(ControllerType controllerType)
-				{
-					list.RemoveAll(m => m.controllerType == controllerType);
-					foreach (var c in owner.list.Where(c => c.type == controllerType)) AddDefaultMaps(c.type, c.id);
 				}
 
 				internal void AddDefaultMaps(ControllerType controllerType, int controllerId)

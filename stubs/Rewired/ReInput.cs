@@ -64,9 +64,7 @@ namespace Rewired
 		{
 			public Player GetPlayer(int playerId) { return allPlayers.FirstOrDefault(p => p.id == playerId); }
 			public IList<Player> AllPlayers { get { return allPlayers.AsReadOnly(); } }
-			public IList<Player> Players { get { return allPlayers.Where(p => p.id != SystemPlayerId).ToList(); } }
 			public Player SystemPlayer { get { return GetPlayer(SystemPlayerId); } }
-			public int playerCount { get { return PlayerCount; } }
 		}
 
 		public sealed class ControllerHelper
@@ -74,13 +72,10 @@ namespace Rewired
 			public Keyboard Keyboard { get { return keyboard; } }
 			public Mouse Mouse { get { return mouse; } }
 			public IList<Joystick> Joysticks { get { return joysticks.AsReadOnly(); } }
-			public int joystickCount { get { return joysticks.Count; } }
 
 			internal IEnumerable<Controller> All() { return new Controller[] { keyboard, mouse }.Concat(joysticks).ToList(); }
 
-			public IList<Controller> GetControllers(ControllerType controllerType) { return All().Where(c => c.type == controllerType).ToList(); }
 			public Controller GetController(ControllerType controllerType, int controllerId) { return All().FirstOrDefault(c => c.type == controllerType && c.id == controllerId); }
-			public bool GetAnyButton() { return All().Any(c => c.GetAnyButton()); }
 			public bool GetAnyButtonDown() { return All().Any(c => c.GetAnyButtonDown()); }
 
 			/// <summary>Connects a gamepad (lowest free id); like Rewired's auto-assign it goes to the first player without a joystick.</summary>
@@ -93,13 +88,6 @@ namespace Rewired
 				var player = allPlayers.FirstOrDefault(p => p.id != SystemPlayerId && p.controllers.joystickCount == 0);
 				if (player != null) player.controllers.AddController(joystick, false);
 				return joystick;
-			}
-
-			/// <summary>Disconnects a gamepad: it leaves its player (with its maps) and the joystick list.</summary>
-			public void RemoveJoystick(Joystick joystick)
-			{
-				foreach (var p in allPlayers) p.controllers.RemoveController(joystick);
-				joysticks.Remove(joystick);
 			}
 		}
 	}

@@ -21,11 +21,6 @@ namespace Steamworks
 			m_Func = func;
 		}
 
-		public SteamAPICall_t Handle
-		{
-			get { return m_hAPICall; }
-		}
-
 		/// <summary>Waits for hAPICall (replacing any call waited for before); func replaces the handler when given.</summary>
 		public void Set(SteamAPICall_t hAPICall, APIDispatchDelegate func = null)
 		{

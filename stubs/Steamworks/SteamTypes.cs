@@ -101,14 +101,12 @@ namespace Steamworks
 
 	public enum ELeaderboardSortMethod
 	{
-		k_ELeaderboardSortMethodNone = 0,
 		k_ELeaderboardSortMethodAscending = 1,
 		k_ELeaderboardSortMethodDescending = 2
 	}
 
 	public enum ELeaderboardDisplayType
 	{
-		k_ELeaderboardDisplayTypeNone = 0,
 		k_ELeaderboardDisplayTypeNumeric = 1,
 		k_ELeaderboardDisplayTypeTimeSeconds = 2,
 		k_ELeaderboardDisplayTypeTimeMilliSeconds = 3
@@ -116,7 +114,6 @@ namespace Steamworks
 
 	public enum ELeaderboardUploadScoreMethod
 	{
-		k_ELeaderboardUploadScoreMethodNone = 0,
 		k_ELeaderboardUploadScoreMethodKeepBest = 1,
 		k_ELeaderboardUploadScoreMethodForceUpdate = 2
 	}
@@ -129,9 +126,7 @@ namespace Steamworks
 
 	public enum EOverlayToStoreFlag
 	{
-		k_EOverlayToStoreFlag_None = 0,
-		k_EOverlayToStoreFlag_AddToCart = 1,
-		k_EOverlayToStoreFlag_AddToCartAndShow = 2
+		k_EOverlayToStoreFlag_None = 0
 	}
 
 	public struct LeaderboardEntry_t

@@ -21,7 +21,6 @@ namespace Steamworks
 			public SteamLeaderboard_t handle;
 			public string name;
 			public ELeaderboardSortMethod sortMethod;
-			public ELeaderboardDisplayType displayType;
 			public readonly List<Entry> entries = new List<Entry>();
 
 			public bool IsBetter(int score, int than)
@@ -75,31 +74,13 @@ namespace Steamworks
 				Board board = boards.Find(b => b.name == pchLeaderboardName);
 				if (board == null)
 				{
-					board = new Board { handle = new SteamLeaderboard_t((ulong)boards.Count + 1), name = pchLeaderboardName, sortMethod = eLeaderboardSortMethod, displayType = eLeaderboardDisplayType };
+					board = new Board { handle = new SteamLeaderboard_t((ulong)boards.Count + 1), name = pchLeaderboardName, sortMethod = eLeaderboardSortMethod };
 					boards.Add(board);
 				}
 				result.m_hSteamLeaderboard = board.handle;
 				result.m_bLeaderboardFound = 1;
 			}
 			return SteamAPI.QueueResult(result);
-		}
-
-		public static ELeaderboardSortMethod GetLeaderboardSortMethod(SteamLeaderboard_t hSteamLeaderboard)
-		{
-			Board board = Find(hSteamLeaderboard);
-			return board != null ? board.sortMethod : ELeaderboardSortMethod.k_ELeaderboardSortMethodNone;
-		}
-
-		public static ELeaderboardDisplayType GetLeaderboardDisplayType(SteamLeaderboard_t hSteamLeaderboard)
-		{
-			Board board = Find(hSteamLeaderboard);
-			return board != null ? board.displayType : ELeaderboardDisplayType.k_ELeaderboardDisplayTypeNone;
-		}
-
-		public static int GetLeaderboardEntryCount(SteamLeaderboard_t hSteamLeaderboard)
-		{
-			Board board = Find(hSteamLeaderboard);
-			return board != null ? board.entries.Count : 0;
 		}
 
 		/// <summary>

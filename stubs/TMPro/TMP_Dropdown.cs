@@ -14,15 +14,12 @@ namespace TMPro
 		[Serializable]
 		public class OptionData
 		{
-			public OptionData() { }
-
 			public OptionData(string text)
 			{
 				this.text = text;
 			}
 
 			public string text { get; set; }
-			public Sprite image { get; set; }
 		}
 
 		[Serializable]

@@ -50,11 +50,6 @@ namespace UnityEngine.EventSystems
 			return m_AxisEventData;
 		}
 
-		protected static MoveDirection DetermineMoveDirection(float x, float y)
-		{
-			return DetermineMoveDirection(x, y, 0.6f);
-		}
-
 		protected static MoveDirection DetermineMoveDirection(float x, float y, float deadZone)
 		{
 			if (x * x + y * y < deadZone * deadZone)

@@ -41,11 +41,6 @@ namespace UnityEngine.EventSystems
 			get { return m_CurrentSelected; }
 		}
 
-		public BaseInputModule currentInputModule
-		{
-			get { return m_CurrentInputModule; }
-		}
-
 		public bool alreadySelecting { get; private set; }
 
 		protected override void OnEnable()

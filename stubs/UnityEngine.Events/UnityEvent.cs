@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Events (engine core): UnityAction delegates and UnityEvent / UnityEvent<T0> with runtime
-// listeners (AddListener, RemoveListener by delegate equality, RemoveAllListeners, Invoke).
+// listeners (AddListener, Invoke).
 using System;
 using System.Collections.Generic;
 
@@ -19,18 +19,6 @@ namespace UnityEngine.Events
 			if (call != null)
 				m_listeners.Add(call);
 		}
-
-		protected void Remove(Delegate call)
-		{
-			int i = m_listeners.FindLastIndex(d => d.Equals(call));
-			if (i >= 0)
-				m_listeners.RemoveAt(i);
-		}
-
-		public void RemoveAllListeners()
-		{
-			m_listeners.Clear();
-		}
 	}
 
 	[Serializable]
@@ -39,11 +27,6 @@ namespace UnityEngine.Events
 		public void AddListener(UnityAction call)
 		{
 			Add(call);
-		}
-
-		public void RemoveListener(UnityAction call)
-		{
-			Remove(call);
 		}
 
 		public void Invoke()
@@ -59,11 +42,6 @@ namespace UnityEngine.Events
 		public void AddListener(UnityAction<T0> call)
 		{
 			Add(call);
-		}
-
-		public void RemoveListener(UnityAction<T0> call)
-		{
-			Remove(call);
 		}
 
 		public void Invoke(T0 arg0)

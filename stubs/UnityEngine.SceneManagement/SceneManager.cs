@@ -19,11 +19,6 @@ namespace UnityEngine.SceneManagement
 		{
 			get { return m_name; }
 		}
-
-		public bool isLoaded
-		{
-			get { return m_name != null; }
-		}
 	}
 
 	public static class SceneManager
@@ -31,11 +26,6 @@ namespace UnityEngine.SceneManagement
 		const string DefaultScene = "Untitled";
 		static Scene s_active = new Scene(DefaultScene);
 		static readonly List<AsyncOperation> s_queue = new List<AsyncOperation>();
-
-		public static int sceneCount
-		{
-			get { return 1; }
-		}
 
 		public static Scene GetActiveScene()
 		{

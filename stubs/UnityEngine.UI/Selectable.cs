@@ -15,26 +15,12 @@ namespace UnityEngine.UI
 			set { m_Navigation = value; }
 		}
 
-		public bool interactable
-		{
-			get { return m_Interactable; }
-			set { m_Interactable = value; }
-		}
-
 		/// <summary>Whether the event system currently has this object selected (set by OnSelect/OnDeselect).</summary>
 		protected bool hasSelection { get; private set; }
 
 		public virtual bool IsInteractable()
 		{
 			return m_Interactable;
-		}
-
-		public virtual void Select()
-		{
-			EventSystem eventSystem = EventSystem.current;
-			if (eventSystem == null || eventSystem.alreadySelecting)
-				return;
-			eventSystem.SetSelectedGameObject(gameObject);
 		}
 
 		public virtual void OnSelect(BaseEventData eventData)

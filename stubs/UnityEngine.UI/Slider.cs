@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.UI.Slider (Unity UI package, left-to-right only): a value between minValue and
-// maxValue, changed by setting it or by horizontal moves; no handle or fill graphics.
+// Stand-in for UnityEngine.UI.Slider (Unity UI package, left-to-right only): a value between its minimum and
+// maximum (0 and 1), changed by setting it or by horizontal moves; no handle or fill graphics.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -16,24 +16,6 @@ namespace UnityEngine.UI
 		private bool m_WholeNumbers = false;
 		private float m_Value;
 		private SliderEvent m_OnValueChanged = new SliderEvent();
-
-		public float minValue
-		{
-			get { return m_MinValue; }
-			set { m_MinValue = value; Set(m_Value, true); }
-		}
-
-		public float maxValue
-		{
-			get { return m_MaxValue; }
-			set { m_MaxValue = value; Set(m_Value, true); }
-		}
-
-		public bool wholeNumbers
-		{
-			get { return m_WholeNumbers; }
-			set { m_WholeNumbers = value; Set(m_Value, true); }
-		}
 
 		public virtual float value
 		{

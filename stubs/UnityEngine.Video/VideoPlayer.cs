@@ -45,13 +45,6 @@ namespace UnityEngine.Video
 			started = true;
 		}
 
-		public void Stop()
-		{
-			position = 0;
-			started = paused = false;
-			playOnAwake = false;
-		}
-
 		public void SetDirectAudioVolume(ushort trackIndex, float volume) { trackVolumes[trackIndex] = volume; }
 		public float GetDirectAudioVolume(ushort trackIndex) { return trackVolumes.TryGetValue(trackIndex, out float v) ? v : 1f; }
 	}

@@ -29,11 +29,6 @@ namespace UnityEngine
 			get { return "1.0"; }
 		}
 
-		public static bool isEditor
-		{
-			get { return false; }
-		}
-
 		/// <summary>True once Quit was called (the stand-in does not end the process).</summary>
 		public static bool quitRequested { get; private set; }
 
@@ -124,16 +119,6 @@ namespace UnityEngine
 		public static bool HasKey(string key)
 		{
 			return Values.ContainsKey(key);
-		}
-
-		public static void DeleteKey(string key)
-		{
-			Values.Remove(key);
-		}
-
-		public static void DeleteAll()
-		{
-			Values.Clear();
 		}
 
 		/// <summary>Writes every key to PlayerPrefs.txt under persistentDataPath.</summary>
@@ -271,34 +256,9 @@ namespace UnityEngine
 			Console.WriteLine(message);
 		}
 
-		public static void Log(object message, Object context)
-		{
-			Console.WriteLine(message);
-		}
-
-		public static void LogFormat(string format, params object[] args)
-		{
-			Console.WriteLine(string.Format(format, args));
-		}
-
-		public static void LogWarning(object message)
-		{
-			Console.Error.WriteLine("Warning: " + message);
-		}
-
-		public static void LogWarningFormat(string format, params object[] args)
-		{
-			LogWarning(string.Format(format, args));
-		}
-
 		public static void LogError(object message)
 		{
 			Console.Error.WriteLine("Error: " + message);
-		}
-
-		public static void LogErrorFormat(string format, params object[] args)
-		{
-			LogError(string.Format(format, args));
 		}
 
 		public static void LogException(Exception exception)
@@ -307,7 +267,7 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Mouse and key state, set by the caller (SetMouseButton/SetKey) and read per frame.</summary>
+	/// <summary>Mouse state read per frame; mousePosition is set by the caller.</summary>
 	public static class Input
 	{
 		static readonly HashSet<int> s_live = new HashSet<int>(), s_frame = new HashSet<int>(), s_previous = new HashSet<int>();
@@ -315,45 +275,9 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition { get; set; }
 
-		public static void SetMouseButton(int button, bool down)
-		{
-			if (down)
-				s_live.Add(MouseBase + button);
-			else
-				s_live.Remove(MouseBase + button);
-		}
-
-		public static void SetKey(KeyCode key, bool down)
-		{
-			if (down)
-				s_live.Add((int)key);
-			else
-				s_live.Remove((int)key);
-		}
-
-		public static bool GetMouseButton(int button)
-		{
-			return s_frame.Contains(MouseBase + button);
-		}
-
 		public static bool GetMouseButtonDown(int button)
 		{
 			return s_frame.Contains(MouseBase + button) && !s_previous.Contains(MouseBase + button);
-		}
-
-		public static bool GetMouseButtonUp(int button)
-		{
-			return !s_frame.Contains(MouseBase + button) && s_previous.Contains(MouseBase + button);
-		}
-
-		public static bool GetKey(KeyCode key)
-		{
-			return s_frame.Contains((int)key);
-		}
-
-		public static bool GetKeyDown(KeyCode key)
-		{
-			return s_frame.Contains((int)key) && !s_previous.Contains((int)key);
 		}
 
 		/// <summary>Called by the engine loop at the start of every frame.</summary>
@@ -376,33 +300,13 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Clear = 12, Return = 13, Pause = 19, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Delete = 127,
-		Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
-		KeypadPeriod, KeypadDivide, KeypadMultiply, KeypadMinus, KeypadPlus, KeypadEnter, KeypadEquals,
-		UpArrow = 273, DownArrow, RightArrow, LeftArrow, Insert, Home, End, PageUp, PageDown,
-		F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-		RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
-		Mouse0 = 323, Mouse1, Mouse2, Mouse3, Mouse4, Mouse5, Mouse6,
-		JoystickButton0 = 330, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4, JoystickButton5,
-		JoystickButton6, JoystickButton7, JoystickButton8, JoystickButton9
+		Return = 13, Escape = 27, Space = 32, E = 101, Q = 113, W = 119, LeftShift = 304
 	}
 
 	/// <summary>Text or bytes loaded from a Resources file.</summary>
 	public class TextAsset : Object
 	{
 		readonly byte[] m_bytes;
-
-		public TextAsset() : this("")
-		{
-		}
-
-		public TextAsset(string text)
-		{
-			m_bytes = Encoding.UTF8.GetBytes(text ?? "");
-		}
 
 		internal TextAsset(byte[] bytes)
 		{
@@ -412,11 +316,6 @@ namespace UnityEngine
 		public string text
 		{
 			get { return new UTF8Encoding(false).GetString(m_bytes).TrimStart('\uFEFF'); }
-		}
-
-		public byte[] bytes
-		{
-			get { return (byte[])m_bytes.Clone(); }
 		}
 
 		public override string ToString()
@@ -433,11 +332,6 @@ namespace UnityEngine
 		public static T Load<T>(string path) where T : Object
 		{
 			return Load(path, typeof(T)) as T;
-		}
-
-		public static Object Load(string path)
-		{
-			return Load(path, typeof(Object));
 		}
 
 		public static Object Load(string path, Type systemTypeInstance)

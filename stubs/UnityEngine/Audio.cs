@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.AudioSource, AudioClip and AudioListener (engine placeholder): no sound is output; a source holds
 // its values and counts as playing from Play() until Stop() or, unless looping, until the clip length / pitch has passed
 // in game time (Time.time). Clips are blank placeholders carrying only their sizes.
-using System;
 
 namespace UnityEngine
 {
@@ -24,14 +23,13 @@ namespace UnityEngine
 
 	public sealed class AudioSource : Behaviour
 	{
-		bool playing, paused;
-		float clipTime, startedAt, oneShotsEnd = float.NegativeInfinity;
+		bool playing;
+		float clipTime, startedAt;
 
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
 		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
-		public bool mute { get; set; }
 		public float spatialBlend { get; set; }
 		public bool playOnAwake { get; set; } = true;
 
@@ -42,7 +40,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (!playing || paused)
+				if (!playing)
 					return clipTime;
 				float t = clipTime + (Time.time - startedAt) * Mathf.Abs(pitch);
 				return Length <= 0f ? 0f : loop ? t % Length : Mathf.Min(t, Length);
@@ -54,9 +52,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (Time.time < oneShotsEnd)
-					return true;
-				if (!playing || paused || clip == null)
+				if (!playing || clip == null)
 					return false;
 				return loop || pitch == 0f || clipTime + (Time.time - startedAt) * Mathf.Abs(pitch) < Length;
 			}
@@ -67,40 +63,14 @@ namespace UnityEngine
 			if (clip == null)
 				return;
 			playing = true;
-			paused = false;
 			clipTime = 0f;
-			startedAt = Time.time;
-		}
-
-		public void Pause()
-		{
-			if (!playing || paused)
-				return;
-			clipTime = time;
-			paused = true;
-		}
-
-		public void UnPause()
-		{
-			if (!paused)
-				return;
-			paused = false;
 			startedAt = Time.time;
 		}
 
 		public void Stop()
 		{
-			playing = paused = false;
+			playing = false;
 			clipTime = 0f;
-			oneShotsEnd = float.NegativeInfinity;
-		}
-
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
-		{
-			if (clip == null)
-				return;
-			float p = Mathf.Abs(pitch);
-			oneShotsEnd = Mathf.Max(oneShotsEnd, p > 0f ? Time.time + clip.length / p : float.PositiveInfinity);
 		}
 
 		/// Plays the clip from a temporary object at position; the object is destroyed once the clip has ended.

@@ -9,8 +9,7 @@ namespace UnityEngine
 	{
 		Skybox = 1,
 		SolidColor = 2,
-		Depth = 3,
-		Nothing = 4
+		Depth = 3
 	}
 
 	public sealed class Camera : Behaviour
@@ -21,7 +20,6 @@ namespace UnityEngine
 		public bool orthographic { get; set; }
 		public float orthographicSize { get; set; } = 5f;
 		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
 		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
 		public Color backgroundColor { get; set; } = new Color(0.192f, 0.302f, 0.475f, 0f);
 		public RenderTexture targetTexture { get; set; }

@@ -69,7 +69,6 @@ namespace UnityEngine
 	public class MeshCollider : Collider
 	{
 		public Mesh sharedMesh { get; set; }
-		public bool convex { get; set; }
 
 		protected override Vector3 LocalCenter() { return MeshBox(out Vector3 size); }
 		protected override Vector3 LocalSize() { MeshBox(out Vector3 size); return size; }

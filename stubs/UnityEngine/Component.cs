@@ -27,25 +27,9 @@ namespace UnityEngine
 			get { return m_gameObject?.transform; }
 		}
 
-		public string tag
-		{
-			get { return m_gameObject.tag; }
-			set { m_gameObject.tag = value; }
-		}
-
-		public bool CompareTag(string tag)
-		{
-			return m_gameObject.CompareTag(tag);
-		}
-
 		public T GetComponent<T>()
 		{
 			return m_gameObject.GetComponent<T>();
-		}
-
-		public Component GetComponent(Type type)
-		{
-			return m_gameObject.GetComponent(type);
 		}
 
 		public T[] GetComponents<T>()
@@ -58,39 +42,14 @@ namespace UnityEngine
 			return m_gameObject.GetComponentInChildren<T>(false);
 		}
 
-		public T GetComponentInChildren<T>(bool includeInactive)
-		{
-			return m_gameObject.GetComponentInChildren<T>(includeInactive);
-		}
-
 		public T[] GetComponentsInChildren<T>()
 		{
 			return m_gameObject.GetComponentsInChildren<T>(false);
 		}
 
-		public T[] GetComponentsInChildren<T>(bool includeInactive)
-		{
-			return m_gameObject.GetComponentsInChildren<T>(includeInactive);
-		}
-
 		public T GetComponentInParent<T>()
 		{
 			return m_gameObject.GetComponentInParent<T>(false);
-		}
-
-		public T GetComponentInParent<T>(bool includeInactive)
-		{
-			return m_gameObject.GetComponentInParent<T>(includeInactive);
-		}
-
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			return m_gameObject.GetComponentsInParent<T>(includeInactive);
-		}
-
-		public void SendMessage(string methodName)
-		{
-			m_gameObject.SendMessage(methodName);
 		}
 
 		public void SendMessage(string methodName, object value)
@@ -139,11 +98,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isActiveAndEnabled
-		{
-			get { return m_enabled && m_gameObject != null && m_gameObject.activeInHierarchy; }
-		}
-
 		internal void UpdateEnabledState()
 		{
 			bool should = m_awoken && m_enabled && !m_destroyed && m_gameObject != null && m_gameObject.activeInHierarchy;
@@ -185,19 +139,6 @@ namespace UnityEngine
 			return co;
 		}
 
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null && routine.m_owner == this)
-				routine.Stop();
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine co in m_coroutines.ToArray())
-				if (co.m_stack.Count > 0 && co.m_stack.ToArray()[co.m_stack.Count - 1] == routine)
-					co.Stop();
-		}
-
 		public void StopAllCoroutines()
 		{
 			foreach (Coroutine co in m_coroutines.ToArray())
@@ -229,14 +170,6 @@ namespace UnityEngine
 			}
 			s_cache[(type, name)] = found;
 			return found;
-		}
-
-		internal static bool Has(object target, string name)
-		{
-			foreach (MethodInfo m in Find(target.GetType(), name))
-				if (m.GetParameters().Length == 0)
-					return true;
-			return false;
 		}
 
 		internal static bool Call(object target, string name)

@@ -58,17 +58,10 @@ namespace UnityEngine
 		/// <summary>The bytes held, or null once released.</summary>
 		internal byte[] data => m_Data;
 
-		public bool IsValid() => m_Data != null;
-
 		/// <summary>Copies an array of plain values into the buffer, from its start.</summary>
 		public void SetData(Array data)
 		{
 			Buffer.BlockCopy(data, 0, m_Data, 0, Math.Min(Buffer.ByteLength(data), m_Data.Length));
-		}
-
-		public void GetData(Array data)
-		{
-			Buffer.BlockCopy(m_Data, 0, data, 0, Math.Min(Buffer.ByteLength(data), m_Data.Length));
 		}
 
 		public void Release()

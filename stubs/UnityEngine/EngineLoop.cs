@@ -1,6 +1,6 @@
 // Stand-in for the Unity player loop (engine core, the host's part): EngineLoop.Step runs one frame (Start, FixedUpdate
 // with Physics.Simulate, Update, coroutines, LateUpdate, deferred destroys, scene activation); also UnityEngine.Time,
-// Coroutine, YieldInstruction, WaitForSeconds, WaitForSecondsRealtime and AsyncOperation.
+// Coroutine, YieldInstruction and AsyncOperation.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -138,7 +138,7 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		internal static double s_time, s_unscaledTime, s_fixedTime, s_levelLoadTime;
+		internal static double s_time, s_fixedTime, s_levelLoadTime;
 		internal static float s_deltaTime, s_unscaledDeltaTime;
 		internal static bool s_inFixedStep;
 		static float s_timeScale = 1f;
@@ -162,31 +162,15 @@ namespace UnityEngine
 			set { s_fixedDeltaTime = Math.Max(0.0001f, value); }
 		}
 
-		public static float fixedTime
-		{
-			get { return (float)s_fixedTime; }
-		}
-
 		public static float timeScale
 		{
 			get { return s_timeScale; }
 			set { s_timeScale = Math.Max(0f, value); }
 		}
 
-		public static float unscaledTime
-		{
-			get { return (float)s_unscaledTime; }
-		}
-
 		public static float unscaledDeltaTime
 		{
 			get { return s_unscaledDeltaTime; }
-		}
-
-		/// <summary>Advances with the unscaled step time, so it is deterministic.</summary>
-		public static float realtimeSinceStartup
-		{
-			get { return (float)s_unscaledTime; }
 		}
 
 		public static int frameCount { get; private set; }
@@ -199,7 +183,6 @@ namespace UnityEngine
 		internal static void Advance(float dt)
 		{
 			s_unscaledDeltaTime = dt;
-			s_unscaledTime += dt;
 			s_deltaTime = dt * s_timeScale;
 			s_time += s_deltaTime;
 			frameCount++;
@@ -207,7 +190,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			s_time = s_unscaledTime = s_fixedTime = s_levelLoadTime = 0;
+			s_time = s_fixedTime = s_levelLoadTime = 0;
 			s_deltaTime = s_unscaledDeltaTime = 0f;
 			s_inFixedStep = false;
 			s_timeScale = 1f;
@@ -218,26 +201,6 @@ namespace UnityEngine
 
 	public class YieldInstruction
 	{
-	}
-
-	public sealed class WaitForSeconds : YieldInstruction
-	{
-		internal float m_Seconds;
-
-		public WaitForSeconds(float seconds)
-		{
-			m_Seconds = seconds;
-		}
-	}
-
-	public class WaitForSecondsRealtime : YieldInstruction
-	{
-		internal float m_Seconds;
-
-		public WaitForSecondsRealtime(float time)
-		{
-			m_Seconds = time;
-		}
 	}
 
 	/// <summary>A scene load in progress; progress stops at 0.9 until allowSceneActivation.</summary>
@@ -260,7 +223,6 @@ namespace UnityEngine
 		internal bool m_done;
 		object m_wait;
 		int m_yieldFrame;
-		double m_resumeAt;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
@@ -281,10 +243,6 @@ namespace UnityEngine
 				return false;
 			switch (m_wait)
 			{
-				case WaitForSeconds _:
-					return Time.s_time >= m_resumeAt - 1e-6;
-				case WaitForSecondsRealtime _:
-					return Time.s_unscaledTime >= m_resumeAt - 1e-6;
 				case AsyncOperation op:
 					return op.isDone;
 				case Coroutine co:
@@ -330,10 +288,6 @@ namespace UnityEngine
 				}
 				m_wait = y;
 				m_yieldFrame = Time.frameCount;
-				if (y is WaitForSeconds ws)
-					m_resumeAt = Time.s_time + ws.m_Seconds;
-				else if (y is WaitForSecondsRealtime wr)
-					m_resumeAt = Time.s_unscaledTime + wr.m_Seconds;
 				return;
 			}
 		}

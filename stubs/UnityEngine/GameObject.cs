@@ -67,11 +67,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool CompareTag(string tag)
-		{
-			return this.tag == tag;
-		}
-
 		public void SetActive(bool value)
 		{
 			if (m_activeSelf == value || m_destroyed)
@@ -146,9 +141,8 @@ namespace UnityEngine
 				return componentType.IsInstanceOfType(m_transform) ? m_transform : null;
 			}
 			foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type t in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if (t != null && !t.IsAbstract && GetComponent(t) == null)
-						AddComponent(t);
+				if (rc.m_Type0 != null && !rc.m_Type0.IsAbstract && GetComponent(rc.m_Type0) == null)
+					AddComponent(rc.m_Type0);
 			Component c = CreateComponent(componentType);
 			if (activeInHierarchy)
 			{
@@ -205,11 +199,6 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public T[] GetComponentsInChildren<T>()
-		{
-			return GetComponentsInChildren<T>(false);
-		}
-
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			List<T> list = new List<T>();
@@ -242,15 +231,6 @@ namespace UnityEngine
 					return found;
 			}
 			return default(T);
-		}
-
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			List<T> list = new List<T>();
-			for (Transform t = m_transform; t != null; t = t.m_parent)
-				if (includeInactive || t.gameObject.activeInHierarchy)
-					list.AddRange(t.gameObject.GetComponents<T>());
-			return list.ToArray();
 		}
 
 		// ---------------- messages ----------------

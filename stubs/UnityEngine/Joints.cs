@@ -38,7 +38,6 @@ namespace UnityEngine
 			get { return _autoConfigure; }
 			set { _autoConfigure = value; configured = false; }
 		}
-		public Vector3 axis { get; set; } = Vector3.right;
 		public bool enableCollision { get; set; }
 		public float breakForce { get; set; } = float.PositiveInfinity;
 	}
@@ -49,14 +48,12 @@ namespace UnityEngine
 		public float damper { get; set; } = 0.2f;
 		public float minDistance { get; set; }
 		public float maxDistance { get; set; }
-		public float tolerance { get; set; } = 0.025f;
 	}
 
 	public class HingeJoint : Joint
 	{
 		public bool useSpring { get; set; }
 		public JointSpring spring { get; set; }
-		public bool useLimits { get; set; }
 		public JointLimits limits { get; set; }
 		public bool useMotor { get; set; }
 		public JointMotor motor { get; set; }
@@ -69,8 +66,6 @@ namespace UnityEngine
 
 	public struct JointSpring
 	{
-		public float spring;
-		public float damper;
 		public float targetPosition;
 	}
 
@@ -83,7 +78,5 @@ namespace UnityEngine
 	public struct JointMotor
 	{
 		public float targetVelocity { get; set; }
-		public float force { get; set; }
-		public bool freeSpin { get; set; }
 	}
 }

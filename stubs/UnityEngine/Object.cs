@@ -34,11 +34,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int GetInstanceID()
-		{
-			return m_instanceId;
-		}
-
 		internal static bool IsAlive(Object o)
 		{
 			return (object)o != null && !o.m_destroyed;
@@ -148,11 +143,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static Object[] FindObjectsOfType(Type type)
-		{
-			return new List<Object>(FindAll(type)).ToArray();
-		}
-
 		static IEnumerable<Object> FindAll(Type type)
 		{
 			foreach (GameObject go in EngineLoop.s_gameObjects.ToArray())
@@ -177,11 +167,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Transform parent) where T : Object
 		{
 			return (T)Clone(original, parent, false, false, default(Vector3), default(Quaternion));
-		}
-
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-		{
-			return (T)Clone(original, parent, worldPositionStays, false, default(Vector3), default(Quaternion));
 		}
 
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object

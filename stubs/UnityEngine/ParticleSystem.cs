@@ -1,21 +1,17 @@
 // Stand-in for UnityEngine.ParticleSystem and its modules, ParticleSystemStopAction and ParticleSystemStopBehavior (engine
 // rendering placeholder): no particles are simulated; the system keeps its play state and module values (the module
 // structs write through to their system), and applies its stop action when stopped.
-using System;
 
 namespace UnityEngine
 {
 	public enum ParticleSystemStopAction
 	{
-		None = 0,
 		Disable = 1,
-		Destroy = 2,
-		Callback = 3
+		Destroy = 2
 	}
 
 	public enum ParticleSystemStopBehavior
 	{
-		StopEmittingAndClear = 0,
 		StopEmitting = 1
 	}
 
@@ -72,10 +68,6 @@ namespace UnityEngine
 
 			public MinMaxCurve(float constant) { constantMin = constant; constantMax = constant; }
 			public MinMaxCurve(float min, float max) { constantMin = min; constantMax = max; }
-
-			public float constant { get { return constantMax; } set { constantMin = value; constantMax = value; } }
-
-			public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
 		}
 
 		public struct MinMaxGradient
@@ -84,11 +76,6 @@ namespace UnityEngine
 			public Color colorMax;
 
 			public MinMaxGradient(Color color) { colorMin = color; colorMax = color; }
-			public MinMaxGradient(Color min, Color max) { colorMin = min; colorMax = max; }
-
-			public Color color { get { return colorMax; } set { colorMin = value; colorMax = value; } }
-
-			public static implicit operator MinMaxGradient(Color color) => new MinMaxGradient(color);
 		}
 
 		public struct MainModule

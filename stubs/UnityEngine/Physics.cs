@@ -113,8 +113,6 @@ namespace UnityEngine
 		public Vector3 normal { get; set; }
 		public float distance { get; set; }
 		public Collider collider { get; set; }
-		public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
-		public Transform transform => collider != null ? collider.transform : null;
 	}
 
 	/// Contact report passed to OnCollisionEnter; the sender fills it as the engine's physics would.
@@ -140,6 +138,5 @@ namespace UnityEngine
 			get { return _gameObject != null ? _gameObject : rigidbody != null ? rigidbody.gameObject : collider != null ? collider.gameObject : null; }
 			set { _gameObject = value; }
 		}
-		public Transform transform => gameObject != null ? gameObject.transform : null;
 	}
 }

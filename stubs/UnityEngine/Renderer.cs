@@ -36,9 +36,6 @@ namespace UnityEngine
 			}
 			set { sharedMaterial = value; }
 		}
-
-		/// <summary>World box at the transform's position, sized by its world scale.</summary>
-		public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
 	}
 
 	public class MeshRenderer : Renderer
@@ -103,9 +100,6 @@ namespace UnityEngine
 		public Shader shader { get; set; }
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 
 		private void Set(string key, object value)
 		{
@@ -125,7 +119,6 @@ namespace UnityEngine
 		public void SetTextureOffset(string name, Vector2 value) => Set("o:" + name, value);
 		public Vector2 GetTextureOffset(string name) => Get("o:" + name, Vector2.zero);
 		public void SetTextureScale(string name, Vector2 value) => Set("s:" + name, value);
-		public Vector2 GetTextureScale(string name) => Get("s:" + name, Vector2.one);
 	}
 
 	public sealed class Mesh : Object
@@ -146,20 +139,6 @@ namespace UnityEngine
 		public Vector2[] uv { get { return Copy(m_Uv); } set { m_Uv = Copy(value); } }
 		public Vector2[] uv2 { get { return Copy(m_Uv2); } set { m_Uv2 = Copy(value); } }
 		public int[] triangles { get { return Copy(m_Triangles); } set { m_Triangles = Copy(value); } }
-
-		/// <summary>Box around the vertices.</summary>
-		public Bounds bounds
-		{
-			get
-			{
-				if (m_Vertices.Length == 0)
-					return new Bounds(Vector3.zero, Vector3.zero);
-				Bounds b = new Bounds(m_Vertices[0], Vector3.zero);
-				foreach (Vector3 v in m_Vertices)
-					b.Encapsulate(v);
-				return b;
-			}
-		}
 
 		internal Mesh CopyMesh()
 		{

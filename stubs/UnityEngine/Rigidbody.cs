@@ -35,19 +35,6 @@ namespace UnityEngine
 		}
 		public Vector3 worldCenterOfMass => transform.TransformPoint(centerOfMass);
 
-		public Vector3 position
-		{
-			get { return transform.position; }
-			set { transform.position = value; }
-		}
-		public Quaternion rotation
-		{
-			get { return transform.rotation; }
-			set { transform.rotation = value; }
-		}
-		public void MovePosition(Vector3 position) { transform.position = position; sleeping = false; }
-		public void MoveRotation(Quaternion rotation) { transform.rotation = rotation; sleeping = false; }
-
 		public void Sleep() { sleeping = true; _velocity = Vector3.zero; _angularVelocity = Vector3.zero; }
 		public bool IsSleeping() { return sleeping; }
 		public void WakeUp() { sleeping = false; }
@@ -70,7 +57,6 @@ namespace UnityEngine
 			_velocity += Change(force, mode);
 			sleeping = false;
 		}
-		public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) { AddForce(transform.TransformDirection(force), mode); }
 
 		public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
 		{
@@ -78,7 +64,6 @@ namespace UnityEngine
 			_angularVelocity += Change(torque, mode);
 			sleeping = false;
 		}
-		public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { AddTorque(transform.TransformDirection(torque), mode); }
 
 		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force)
 		{

@@ -54,21 +54,10 @@ namespace UnityEngine
 
 		public TextureFormat format { get; private set; }
 
-		public Color GetPixel(int x, int y) => PixelAt(x, y);
-
 		public void SetPixel(int x, int y, Color color)
 		{
 			if (x >= 0 && y >= 0 && x < m_Width && y < m_Height)
 				m_Pixels[y * m_Width + x] = color;
-		}
-
-		public Color[] GetPixels() => (Color[])m_Pixels.Clone();
-
-		public void SetPixels(Color[] colors)
-		{
-			if (colors == null || colors.Length != m_Pixels.Length)
-				throw new ArgumentException("Texture2D.SetPixels: array size does not match the texture.");
-			Array.Copy(colors, m_Pixels, colors.Length);
 		}
 
 		/// <summary>Copies the source rectangle of RenderTexture.active into this texture at (destX, destY).</summary>

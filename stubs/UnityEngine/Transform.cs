@@ -165,18 +165,6 @@ namespace UnityEngine
 			set { rotation = Quaternion.LookRotation(value); }
 		}
 
-		public Vector3 up
-		{
-			get { return rotation * Vector3.up; }
-			set { rotation = Quaternion.FromToRotation(Vector3.up, value); }
-		}
-
-		public Vector3 right
-		{
-			get { return rotation * Vector3.right; }
-			set { rotation = Quaternion.FromToRotation(Vector3.right, value); }
-		}
-
 		// ---------------- space conversions ----------------
 
 		public Vector3 TransformPoint(Vector3 position)
@@ -208,11 +196,6 @@ namespace UnityEngine
 			return rotation * direction;
 		}
 
-		public Vector3 InverseTransformDirection(Vector3 direction)
-		{
-			return Quaternion.Inverse(rotation) * direction;
-		}
-
 		// ---------------- rotation helpers ----------------
 
 		public void LookAt(Vector3 worldPosition)
@@ -225,21 +208,6 @@ namespace UnityEngine
 			Vector3 dir = worldPosition - position;
 			if (dir.sqrMagnitude > 1e-12f)
 				rotation = Quaternion.LookRotation(dir, worldUp);
-		}
-
-		public void LookAt(Transform target)
-		{
-			LookAt(target.position, Vector3.up);
-		}
-
-		public void Rotate(Vector3 eulers)
-		{
-			localRotation = m_localRotation * Quaternion.Euler(eulers.x, eulers.y, eulers.z);
-		}
-
-		public void Rotate(float xAngle, float yAngle, float zAngle)
-		{
-			Rotate(new Vector3(xAngle, yAngle, zAngle));
 		}
 
 		static Vector3 Div(Vector3 v, Vector3 s)
