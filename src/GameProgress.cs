@@ -172,10 +172,9 @@ namespace BugAcademy
             try
             {
                 BinaryFormatter bf = new BinaryFormatter();
-                FileStream file = File.Open(filePath, FileMode.Open);
+                using FileStream file = File.Open(filePath, FileMode.Open);
                 GameProgress gp = (GameProgress)bf.Deserialize(file);
                 gp._stars = null;
-                file.Close();
                 return gp;
             }
             catch

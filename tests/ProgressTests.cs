@@ -151,12 +151,15 @@ namespace BugAcademy.Tests
 		}
 
 		[Fact]
-		public void Load_OfAMissingOrDamagedFile_GivesNothing()
+		public void Load_OfAMissingOrDamagedFile_GivesNothing_AndTheNextSaveIsKept()
 		{
 			File.Delete(Path.Combine(dataPath, "gp.dat"));
 			Assert.Null(GameProgress.Load());
 			File.WriteAllText(Path.Combine(dataPath, "gp.dat"), "not a progress file");
 			Assert.Null(GameProgress.Load());
+
+			GameProgress.Instance.UpdateLevelProgress(Run(ID.Fly_Tutorial, 70f));
+			Assert.Equal(70, GameProgress.Load().GetLevelProgress(ID.Fly_Tutorial).time);
 		}
 
 		[Theory]
