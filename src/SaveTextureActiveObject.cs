@@ -42,7 +42,7 @@ namespace BugAcademy
                     RenderTexture.active = renderTexture;
                     texture.ReadPixels(new Rect(0, 0, renderTexture.width, renderTexture.height), 0, 0);
                     texture.Apply();
-                    string dir = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyPictures) + "\\Bug Academy";
+                    string dir = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyPictures, System.Environment.SpecialFolderOption.Create), "Bug Academy");
                     if (!Directory.Exists(dir))
                         Directory.CreateDirectory(dir);
                     string filePath;
@@ -50,7 +50,7 @@ namespace BugAcademy
                     // earlier pictures are never overwritten.
                     do
                     {
-                        filePath = dir + "\\" + fileName + "_" + index + ".png";
+                        filePath = Path.Combine(dir, fileName + "_" + index + ".png");
                         index++;
                     }
                     while (File.Exists(filePath));

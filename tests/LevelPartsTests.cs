@@ -206,7 +206,6 @@ namespace BugAcademy.Tests
 			string home = Environment.GetEnvironmentVariable("HOME"), xdg = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
 			Environment.SetEnvironmentVariable("HOME", dataPath);
 			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", null);
-			Directory.CreateDirectory(Path.Combine(dataPath, "Pictures"));
 			try { action(); }
 			finally
 			{
@@ -215,7 +214,7 @@ namespace BugAcademy.Tests
 			}
 		}
 
-		string[] Saved(string name) => Directory.GetFiles(dataPath, "*" + name + "_*.png", SearchOption.AllDirectories);
+		string[] Saved(string name) => Directory.GetFiles(Path.Combine(dataPath, "Pictures", "Bug Academy"), name + "_*.png");
 
 		[Fact]
 		public void HungryCowEatsTheDeliveredPizzaScoresAndANewCowAndPizzaAppear()
@@ -594,7 +593,8 @@ namespace BugAcademy.Tests
 			save.paintingCanvas = canvas;
 			WithPicturesInDataPath(() => save.Activate(true));
 
-			byte[] png = File.ReadAllBytes(Assert.Single(Saved("painting")));
+			string file = Assert.Single(Saved("painting"));
+			byte[] png = File.ReadAllBytes(file);
 			Assert.Equal(new byte[] { 0x89, 0x50, 0x4E, 0x47 }, png.Take(4));
 			Assert.Equal(new byte[] { 0, 0, 0, 4, 0, 0, 0, 2 }, png.Skip(16).Take(8));
 			int idatLength = (png[33] << 24) | (png[34] << 16) | (png[35] << 8) | png[36];
@@ -604,7 +604,7 @@ namespace BugAcademy.Tests
 				z.ReadExactly(topRow);
 				Assert.Equal(new byte[] { 0, 255, 0, 0, 0, 0, 0 }, topRow);
 			}
-			Assert.Matches(@"^Picture saved:\n.*painting_\d+\.png$", hints.text.text);
+			Assert.Equal("Picture saved:\n" + file, hints.text.text);
 		}
 
 		[Fact]
