@@ -141,6 +141,7 @@ namespace BugAcademy {
 		public FinishActivator finishActivator = null;
 		public StatsPanel timeStats = null;
 		public StatsPanel pointsStats = null;
+		public StatsPanel finishStats = null;
 		public GameObject levelInstructionsPanel = null;
 
 		#endregion
@@ -194,6 +195,9 @@ namespace BugAcademy {
 			if (pointsStats != null) {
 				pointsStats.gameObject.SetActive(levelProgress.pointsEnabled);
 				pointsStats.text = levelProgress.pointsString;
+			}
+			if (finishStats != null) {
+				finishStats.gameObject.SetActive(finishActivator != null);
 			}
 
 			if (finishActivator != null) {
@@ -252,6 +256,9 @@ namespace BugAcademy {
 				}
 				if (pointsStats != null) {
 					pointsStats.text = levelProgress.pointsString;
+				}
+				if (finishStats != null && finishActivator != null) {
+					finishStats.text = finishActivator.GetLabelText();
 				}
 
 				// Check times up

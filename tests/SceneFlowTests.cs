@@ -115,6 +115,8 @@ namespace BugAcademy.Tests
 				l.levelInstructionsPanel = new GameObject("Instructions");
 				l.timeStats = Add<StatsPanel>("Time");
 				l.timeStats.label = Add<TextMeshProUGUI>("Label", l.timeStats.transform);
+				l.finishStats = Add<StatsPanel>("Finish");
+				l.finishStats.label = Add<TextMeshProUGUI>("Label", l.finishStats.transform);
 				l.pauseMenuPanelPrefab = MakeMenuPrefab();
 				setup?.Invoke(l);
 			});
@@ -247,12 +249,12 @@ namespace BugAcademy.Tests
 		[Fact]
 		public void Level_InstructionsCountdownPlayFinish_LoadsScoreScene_StoresBest_AndAchievement()
 		{
-			GameObject jewel = new GameObject("Jewel");
+			GameObject jewel = new GameObject("Jewel"), vase = new GameObject("Vase");
 			LevelScene level = MakeLevel(ID.Fly_Tutorial, l =>
 			{
 				DestroyFinishActivator finish = Add<DestroyFinishActivator>();
-				finish.existingObjects = new List<GameObject> { jewel };
-				finish.threshold = 1;
+				finish.existingObjects = new List<GameObject> { jewel, vase };
+				finish.threshold = 2;
 				l.finishActivator = finish;
 			});
 			StepSeconds(5f);
@@ -266,7 +268,12 @@ namespace BugAcademy.Tests
 			Assert.True(Physics.autoSimulation);
 			StepSeconds(20.5f);
 			Assert.Equal("00:20", level.timeStats.label.text);
+			Assert.True(level.finishStats.gameObject.activeSelf);
+			Assert.Equal("0/2", level.finishStats.label.text);
 
+			Object.Destroy(vase);
+			Step(3);
+			Assert.Equal("1/2", level.finishStats.label.text);
 			Object.Destroy(jewel);
 			StepSeconds(0.6f);
 			Assert.Equal("Score_Flies", ActiveScene);
@@ -280,7 +287,8 @@ namespace BugAcademy.Tests
 			LevelProgress previous = new LevelProgress(ID.Final_Mosquitoes);
 			previous.SetPoints(700f);
 			LevelProgress.currentLevelProgress = previous;
-			MakeLevel(ID.Final_Flies);
+			LevelScene level = MakeLevel(ID.Final_Flies);
+			Assert.False(level.finishStats.gameObject.activeSelf);
 			PassInstructions();
 			Assert.Equal(700, LevelProgress.currentLevelProgress.points);
 
