@@ -38,7 +38,6 @@ namespace BugAcademy.Tests
 			return MakeBug<Mosquito>(position, m =>
 			{
 				m.particles = Add<ParticleSystem>("Spray", m.transform);
-				m.particles.gameObject.AddComponent<MeshRenderer>();
 				m.fillBody = new GameObject("Fill");
 				m.fillBody.transform.SetParent(m.transform, false);
 				m.cheecks = new List<GameObject>();
@@ -306,6 +305,7 @@ namespace BugAcademy.Tests
 			Player player = Add<Player>();
 			Mosquito mosquito = MakeMosquito(Vector3.zero);
 			FluidArea water = MakeArea<FluidArea>();
+			water.particleMaterial = new Material(Shader.Find("Water"));
 			Fire fire = MakeSolid<Fire>(new Vector3(0f, 5f, 0f), false);
 			FireActivator burning = Add<FireActivator>();
 			burning.fire = fire;
@@ -325,6 +325,7 @@ namespace BugAcademy.Tests
 			Assert.Equal(0.5f, mosquito.fill, 2); // 0.25 a second
 			Assert.True(mosquito.fillBody.transform.localScale.x > 1f);
 			Assert.Equal(2f, mosquito.mainRigidbody.mass, 1); // 1 + 0.5 * (3 - 1)
+			Assert.Same(water.particleMaterial, mosquito.particles.GetComponent<ParticleSystemRenderer>().sharedMaterial);
 			Assert.False(mosquito.fireExtinguisher.gameObject.activeSelf);
 			Assert.True(burning.activeObject.IsActivated());
 			Assert.Equal(0f, points.GetPoints());

@@ -443,8 +443,8 @@ namespace BugAcademy.Tests
 			meshes.meshFilter = meshes.gameObject.AddComponent<MeshFilter>();
 			meshes.meshCollider = meshes.gameObject.AddComponent<MeshCollider>();
 			meshes.meshRenderer = meshes.gameObject.AddComponent<MeshRenderer>();
-			(meshes.meshes, meshes.meshesColliders, meshes.materials, meshes.gameObjects) = (new List<Mesh> { new Mesh(), new Mesh(), new Mesh() }, new List<Mesh>(), materials, new List<GameObject>());
-			(meshes.addBoxCollider, meshes.connectedMeshRandomizer) = (true, connected);
+			(meshes.meshes, meshes.meshesColliders, meshes.materials, meshes.gameObjects) = (Enumerable.Range(1, 3).Select(k => new Mesh { vertices = new[] { Vector3.zero, new Vector3(2f * k, 2f * k, 0f) } }).ToList(), new List<Mesh>(), materials, new List<GameObject>());
+			(meshes.addBoxCollider, meshes.addSphereCollider, meshes.connectedMeshRandomizer) = (true, true, connected);
 			GameObject uvGo = Inactive("UV");
 			UVRandomizer uv = uvGo.AddComponent<UVRandomizer>();
 			(uv.meshFilters, uv.uv2List, uv.uv2Range) = (new List<MeshFilter> { uv.gameObject.AddComponent<MeshFilter>() }, new List<Vector2>(), new Rect(0.2f, 0.4f, 0.1f, 0.1f));
@@ -460,7 +460,9 @@ namespace BugAcademy.Tests
 				Assert.Same(meshes.meshFilter.sharedMesh, meshes.meshCollider.sharedMesh);
 				Assert.True(variants[index].activeSelf);
 				Assert.Same(materials[index], meshes.meshRenderer.sharedMaterial);
-				Assert.Single(meshes.GetComponents<BoxCollider>());
+				BoxCollider box = Assert.Single(meshes.GetComponents<BoxCollider>());
+				Assert.Equal((new Vector3(index + 1, index + 1, 0f), new Vector3(2 * index + 2, 2 * index + 2, 0f)), (box.center, box.size));
+				Assert.Equal(index + 1, Assert.Single(meshes.GetComponents<SphereCollider>()).radius);
 				uv.Randomize();
 				Vector2 cell = uv.meshFilters[0].sharedMesh.uv2.Distinct().Single();
 				Assert.True(uv.uv2Range.Contains(cell));

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Collider, SphereCollider, BoxCollider and MeshCollider (engine placeholder): shapes whose world
 // bounds follow the transform (position, rotation, lossyScale); used by the Physics queries. No contacts are generated.
+// A box or sphere collider added beside a MeshFilter's mesh is sized to the mesh's bounds, as in the engine.
 namespace UnityEngine
 {
 	public class Collider : Component
@@ -29,6 +30,28 @@ namespace UnityEngine
 			return new Bounds((min + max) * 0.5f, max - min);
 		}
 
+		/// Local box around the mesh's vertices (empty without any).
+		protected static Bounds MeshBounds(Mesh mesh)
+		{
+			Vector3[] vertices = mesh != null ? mesh.vertices : null;
+			Bounds box = new Bounds(Vector3.zero, Vector3.zero);
+			if (vertices == null || vertices.Length == 0)
+				return box;
+			Vector3 min = vertices[0], max = vertices[0];
+			foreach (Vector3 v in vertices) { min = Vector3.Min(min, v); max = Vector3.Max(max, v); }
+			box.SetMinMax(min, max);
+			return box;
+		}
+
+		/// Bounds of the mesh of the object's MeshFilter, which a new box or sphere collider fits; false without a mesh.
+		protected bool FitsMesh(out Bounds box)
+		{
+			MeshFilter filter = gameObject != null ? gameObject.GetComponent<MeshFilter>() : null;
+			Mesh mesh = filter != null ? filter.sharedMesh : null;
+			box = MeshBounds(mesh);
+			return mesh != null;
+		}
+
 		/// Point of the shape nearest to position (the bounds for boxes and meshes).
 		public virtual Vector3 ClosestPoint(Vector3 position)
 		{
@@ -41,6 +64,12 @@ namespace UnityEngine
 	{
 		public float radius { get; set; } = 0.5f;
 		public Vector3 center { get; set; }
+
+		public SphereCollider()
+		{
+			if (FitsMesh(out Bounds box))
+				(center, radius) = (box.center, Mathf.Max(box.size.x, Mathf.Max(box.size.y, box.size.z)) * 0.5f);
+		}
 
 		float WorldRadius()
 		{
@@ -62,6 +91,13 @@ namespace UnityEngine
 	{
 		public Vector3 size { get; set; } = Vector3.one;
 		public Vector3 center { get; set; }
+
+		public BoxCollider()
+		{
+			if (FitsMesh(out Bounds box))
+				(center, size) = (box.center, box.size);
+		}
+
 		protected override Vector3 LocalCenter() { return center; }
 		protected override Vector3 LocalSize() { return size; }
 	}
@@ -70,17 +106,7 @@ namespace UnityEngine
 	{
 		public Mesh sharedMesh { get; set; }
 
-		protected override Vector3 LocalCenter() { return MeshBox(out Vector3 size); }
-		protected override Vector3 LocalSize() { MeshBox(out Vector3 size); return size; }
-
-		Vector3 MeshBox(out Vector3 size)
-		{
-			Vector3[] vertices = sharedMesh != null ? sharedMesh.vertices : null;
-			if (vertices == null || vertices.Length == 0) { size = Vector3.zero; return Vector3.zero; }
-			Vector3 min = vertices[0], max = vertices[0];
-			foreach (Vector3 v in vertices) { min = Vector3.Min(min, v); max = Vector3.Max(max, v); }
-			size = max - min;
-			return (min + max) * 0.5f;
-		}
+		protected override Vector3 LocalCenter() { return MeshBounds(sharedMesh).center; }
+		protected override Vector3 LocalSize() { return MeshBounds(sharedMesh).size; }
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.ParticleSystem and its modules, ParticleSystemStopAction and ParticleSystemStopBehavior (engine
 // rendering placeholder): no particles are simulated; the system keeps its play state and module values (the module
-// structs write through to their system), and applies its stop action when stopped.
+// structs write through to their system), and applies its stop action when stopped. It comes with its renderer.
 
 namespace UnityEngine
 {
@@ -15,6 +15,7 @@ namespace UnityEngine
 		StopEmitting = 1
 	}
 
+	[RequireComponent(typeof(ParticleSystemRenderer))]
 	public sealed class ParticleSystem : Component
 	{
 		private MinMaxCurve m_StartSize = new MinMaxCurve(1f);

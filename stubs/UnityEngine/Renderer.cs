@@ -1,7 +1,7 @@
-// Stand-in for UnityEngine.Renderer, MeshRenderer, LineRenderer, Material, Shader, Mesh and MeshFilter (engine rendering
-// placeholders): they keep what is set on them and draw nothing. Renderer.material and MeshFilter.mesh give the component
-// its own copy on first read, as Unity does. Stored arrays and property tables are never changed in place, so a
-// field-by-field copy (Instantiate) shares nothing that a later write alters.
+// Stand-in for UnityEngine.Renderer, MeshRenderer, ParticleSystemRenderer, LineRenderer, Material, Shader, Mesh and
+// MeshFilter (engine rendering placeholders): they keep what is set on them and draw nothing. Renderer.material and
+// MeshFilter.mesh give the component its own copy on first read, as Unity does. Stored arrays and property tables are
+// never changed in place, so a field-by-field copy (Instantiate) shares nothing that a later write alters.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Rendering;
@@ -39,6 +39,10 @@ namespace UnityEngine
 	}
 
 	public class MeshRenderer : Renderer
+	{
+	}
+
+	public class ParticleSystemRenderer : Renderer
 	{
 	}
 
