@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Audio;
 
 namespace BugAcademy
 {
@@ -16,6 +17,7 @@ namespace BugAcademy
 		private static bool settingsLoaded = false;
 
 		public AnimatedPanels animatedPanels;
+		public AudioMixer audioMixer;
 
 		protected virtual void Awake()
 		{
@@ -29,6 +31,8 @@ namespace BugAcademy
 				QualitySettings.vSyncCount = Settings.LoadVSync();
 				Resolution resolution = Settings.LoadResolution();
 				Screen.SetResolution(resolution.width, resolution.height, Screen.fullScreen);
+				if (audioMixer != null)
+					Settings.LoadVolumes(audioMixer);
 			}
 			// Steam's call results (the leaderboards') arrive through the SteamManager's frames.
 			SteamManager steamManager = SteamManager.instance;

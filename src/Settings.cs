@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Audio;
 using Rewired;
 
 namespace BugAcademy
@@ -17,6 +18,8 @@ namespace BugAcademy
 		const string resolutionHeightKey = "ResolutionHeight";
 		const string controlsCountKey = "ControlsCount";
 		const string controlsKey = "Controls";
+		const string volumeSoundKey = "volume_sound";
+		const string volumeMusicKey = "volume_music";
 
 		/// <summary>
 		/// Controller vibration, on by default.
@@ -113,6 +116,19 @@ namespace BugAcademy
 				{
 					player.controllers.maps.AddMapFromXml((ControllerType)controllerType, controllerId, parts[2]);
 				}
+			}
+		}
+
+		/// <summary>
+		/// Puts the saved sound and music volumes back on the mixer (each is kept under its exposed
+		/// parameter's name); a volume never saved leaves the mixer's value. Called once at game start.
+		/// </summary>
+		public static void LoadVolumes(AudioMixer audioMixer)
+		{
+			foreach (string key in new[] { volumeSoundKey, volumeMusicKey })
+			{
+				if (PlayerPrefs.HasKey(key))
+					audioMixer.SetFloat(key, PlayerPrefs.GetFloat(key));
 			}
 		}
 

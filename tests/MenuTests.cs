@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Rewired;
+using Rewired.Integration.UnityUI;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Audio;
@@ -202,15 +204,16 @@ namespace BugAcademy.Tests
 			return picker;
 		}
 
-		static void Move(HorizontalSelection picker, string key)
+		static void Move(Selectable picker, string key)
 		{
 			(EventSystem.current ?? Add<EventSystem>()).SetSelectedGameObject(picker.gameObject);
 			Press(keyboard, key);
 		}
 
 		[Fact]
-		public void OptionsQualityAndVolumeChangesAreAppliedAndSaved()
+		public void OptionsQualityAndVolumeChangesAreAppliedAndSaved_AndVolumesReachTheMixerAtTheNextStart()
 		{
+			Add<EventSystem>().gameObject.AddComponent<RewiredStandaloneInputModule>();
 			HorizontalSelection quality = Picker<HorizontalSelectionDataQuality>(out _);
 			PostProcessingQuality post = Add<PostProcessingBehaviour>().gameObject.AddComponent<PostProcessingQuality>();
 			post.profiles = Enumerable.Range(0, 3).Select(i => ScriptableObject.CreateInstance<PostProcessingProfile>()).ToList();
@@ -233,6 +236,8 @@ namespace BugAcademy.Tests
 
 			Move(quality, "Left Arrow");
 			Move(music, "Left Arrow");
+			Move(panel.soundSlider, "Left Arrow");
+			Assert.Equal(0.9f, panel.soundSlider.value, 3);
 			panel.soundSlider.value = 0f;
 
 			Assert.Equal("Medium", quality.text.text);
@@ -247,6 +252,17 @@ namespace BugAcademy.Tests
 			Assert.Equal("9", reopened.text.text);
 			mixer.GetFloat("volume_sound", out float soundVolume);
 			Assert.Equal(-80f, soundVolume, 3);
+
+			// The next start: the first scene applies the saved settings from PlayerPrefs.txt once.
+			EngineLoop.Reset();
+			typeof(Scene).GetField("settingsLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+			GameObject start = new GameObject("Start");
+			start.SetActive(false);
+			AudioMixer startMixer = start.AddComponent<Scene>().audioMixer = new AudioMixer();
+			start.SetActive(true);
+			Assert.True(startMixer.GetFloat("volume_music", out float startMusic));
+			Assert.Equal(musicVolume, startMusic);
+			Assert.False(startMixer.GetFloat("volume_sound", out _)); // the slider alone saves nothing
 		}
 
 		[Theory]
