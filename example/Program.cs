@@ -15,6 +15,14 @@ using UnityEngine.SceneManagement;
 const float dt = 1f / 30f;
 string dataPath = args.Length > 0 ? args[0] : Path.Combine(Path.GetTempPath(), "bugacademy-" + Guid.NewGuid().ToString("N"));
 string[] moveKeys = (args.Length > 1 ? args[1] : "D+W").Split('+');
+foreach (string key in moveKeys)
+{
+	if (ReInput.controllers.Keyboard.GetElementIdentifierByName(key) == null)
+	{
+		Console.Error.WriteLine("No key '" + key + "' on the keyboard. Usage: Example [data folder] [move keys, e.g. D+W or D+W+Space]");
+		return 1;
+	}
+}
 // persistentDataPath (gp.dat, PlayerPrefs.txt) is read from here, so it is set before the engine is touched.
 Environment.SetEnvironmentVariable("BUGACADEMY_DATA_PATH", dataPath);
 Console.WriteLine("Data folder: " + Application.persistentDataPath);
@@ -61,10 +69,11 @@ LevelPipeActiveObject Pipe(string name, Vector3 position, bool open)
 	return pipe;
 }
 
-// The Fly prefab, an inactive hierarchy: body with collider, wing force, sprite bodies. Its rigidbody floats (the
-// wings carry it) with air drag.
-GameObject flyPrefab = new GameObject("Fly");
-flyPrefab.SetActive(false);
+// The Fly prefab: body with collider, wing force, sprite bodies. Its rigidbody floats (the wings carry it) with air drag.
+// Like a prefab asset it is active, yet kept out of the world under an inactive holder, so its clone wakes in Instantiate.
+GameObject prefabs = new GameObject("Prefabs");
+prefabs.SetActive(false);
+GameObject flyPrefab = Child("Fly", prefabs.transform);
 Rigidbody flyRigidbody = flyPrefab.AddComponent<Rigidbody>();
 flyRigidbody.useGravity = false;
 flyRigidbody.drag = 5f;
@@ -132,7 +141,7 @@ for (int frame = 0; SceneManager.GetActiveScene().name == "Fly_Tutorial" && seco
 
 	Bug fly = player.mainBug;
 	if (fly != null && frame % (seconds < 24.5f ? 150 : 15) == 0)
-		Console.WriteLine($"t={seconds,5:0.0}s  instructions={(instructions != null && instructions.activeSelf ? "shown" : "closed")}  fly at {fly.transform.position}  HUD {hud}");
+		Console.WriteLine($"t={seconds,5:0.0}s  instructions={(instructions != null && instructions.activeSelf ? "shown" : "closed")}  fly at {fly.transform.position}  camera anchor at {followCamera.springJoint.connectedAnchor}  HUD {hud}");
 	// The engine's physics: the fly's collider enters the exit pipe's destroy area.
 	if (!exited && fly != null && fly.GetComponent<Collider>().bounds.Intersects(pipeArea.bounds))
 	{
@@ -150,3 +159,4 @@ Console.WriteLine("HUD time: " + hud);
 Console.WriteLine("Stars: " + (best != null ? best.stars.ToString() : "none (level not finished)"));
 Console.WriteLine("Best stored in " + Path.Combine(Application.persistentDataPath, "gp.dat") + ": " + (stored != null ? stored.timeStringShort + " (" + stored.stars + " stars)" : "none"));
 Console.WriteLine("Next scene: " + SceneManager.GetActiveScene().name);
+return 0;

@@ -1,4 +1,8 @@
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using System.Text.RegularExpressions;
 using Rewired;
 using Steamworks;
 using TMPro;
@@ -405,6 +409,36 @@ namespace BugAcademy.Tests
 			StepSeconds(0.6f);
 			Assert.Equal(expectedScene, ActiveScene);
 			Assert.Equal(menuId == ID.Menu_LevelSelection, LevelProgress.currentLevelProgress == played);
+		}
+
+		// J35 the start
+		static int RunExample(out string output, params string[] args)
+		{
+			TextWriter stdout = System.Console.Out, stderr = System.Console.Error;
+			StringWriter text = new StringWriter();
+			System.Console.SetOut(text);
+			System.Console.SetError(text);
+			try { return (int)Assembly.Load("Example").EntryPoint.Invoke(null, new object[] { args }); }
+			finally
+			{
+				System.Console.SetOut(stdout);
+				System.Console.SetError(stderr);
+				output = text.ToString();
+			}
+		}
+
+		[Fact]
+		public void Start_PlaysFlyTutorialToItsScoreScene_WithTheCameraFollowing_AndStopsOnAnUnknownKey()
+		{
+			Assert.Equal(0, RunExample(out string output, dataPath));
+			Assert.Contains("Stars: 3", output);
+			Assert.Contains("Next scene: Score_Flies", output);
+			Assert.Equal(3, GameProgress.Load().GetLevelProgress(ID.Fly_Tutorial).stars);
+			string lastAnchorX = Regex.Matches(output, @"camera anchor at \(([-\d.]+),")[^1].Groups[1].Value;
+			Assert.True(float.Parse(lastAnchorX, CultureInfo.InvariantCulture) > 40f); // it followed the fly to the exit pipe
+
+			Assert.Equal(1, RunExample(out output, dataPath, "D+Foo"));
+			Assert.Contains("Usage", output);
 		}
 	}
 }
