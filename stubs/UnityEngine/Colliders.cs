@@ -106,7 +106,10 @@ namespace UnityEngine
 	{
 		public Mesh sharedMesh { get; set; }
 
-		protected override Vector3 LocalCenter() { return MeshBounds(sharedMesh).center; }
-		protected override Vector3 LocalSize() { return MeshBounds(sharedMesh).size; }
+		protected override Bounds ComputeBounds()
+		{
+			Bounds box = MeshBounds(sharedMesh);
+			return BoundsOfLocalBox(box.center, box.size);
+		}
 	}
 }
