@@ -137,9 +137,9 @@ namespace BugAcademy
 
         private void OnEnable()
         {
-            // Restarts only when the source reference was kept, which holds only if pauseOnDisable
-            // and playOnStart are both set.
-            if (pauseOnDisable && audioSource != null && playOnStart && !audioSource.IsPlaying)
+            // A sound that OnDisable stopped is started again; Stop drops the source reference, so
+            // IsPlaying is asked instead of the source.
+            if (pauseOnDisable && playOnStart && !IsPlaying)
                 Play();
         }
         private void OnDisable()

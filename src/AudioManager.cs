@@ -15,9 +15,9 @@ namespace BugAcademy
             {
                 if (_current == null)
                 {
-                    // A MonoBehaviour built with new is not attached to any GameObject, so this
-                    // fallback has no scene object behind it.
-                    _current = new AudioManager();
+                    // A MonoBehaviour built with new would compare equal to null, so the fallback
+                    // gets an object of its own.
+                    _current = new GameObject("AudioManager").AddComponent<AudioManager>();
                 }
                 return _current;
             }

@@ -4,7 +4,8 @@ using UnityEngine;
 namespace BugAcademy
 {
     /// <summary>
-    /// Moves every listed bug's target position to a point given in this object's local space.
+    /// With movePosition set, moves every listed bug's target position to a point given in this
+    /// object's local space.
     /// </summary>
     public class AutonomousBugActiveObject : ActiveObject
     {
@@ -18,9 +19,12 @@ namespace BugAcademy
             // The on or off point is local to this transform, so it follows the element if it
             // moves.
             Vector3 point = this.transform.TransformPoint(IsActivated() ? movePositionOn : movePositionOff);
-            foreach (AutonomousBug bug in bugs)
+            if (movePosition)
             {
-                bug.position = point;
+                foreach (AutonomousBug bug in bugs)
+                {
+                    bug.position = point;
+                }
             }
         }
     }

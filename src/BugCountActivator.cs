@@ -124,6 +124,11 @@ namespace BugAcademy
         /// </summary>
         void Update()
         {
+            // A bug destroyed inside sends no exit, so the list is rebuilt without it.
+            if (bugsInside.Exists(x => x == null))
+            {
+                ReloadObjects();
+            }
             bool active = Check();
             if (activeOld != active)
             {

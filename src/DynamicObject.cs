@@ -73,9 +73,9 @@ namespace BugAcademy
 				mainRigidbody = GetComponent<Rigidbody>();
 			}
 
-			// Only replaced when the array is null, so an assigned array, even an empty one, is
-			// kept as it is.
-			if (allRigidbodies == null)
+			// An unassigned array is stored empty, so a null or empty one is filled from the
+			// children.
+			if (allRigidbodies == null || allRigidbodies.Length == 0)
 			{
 				allRigidbodies = GetComponentsInChildren<Rigidbody>();
 			}

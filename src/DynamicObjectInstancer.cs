@@ -48,10 +48,11 @@ namespace BugAcademy
 					}
 				}
 				// Unlike the enabler, this fills the whole shortfall in one frame.
-				// createdObjectsIndex only grows, so each template is used once, in order.
+				// createdObjectsIndex only grows, so the templates are used in order, starting over
+				// after the last.
 				while (createdObjects.Count < targetActiveCount)
 				{
-					var dynObj = Instantiate(dynamicObjects[createdObjectsIndex]);
+					var dynObj = Instantiate(dynamicObjects[createdObjectsIndex % dynamicObjects.Count]);
 					dynObj.gameObject.SetActive(true);
 					createdObjects.Add(dynObj);
 					++createdObjectsIndex;

@@ -44,7 +44,7 @@ namespace BugAcademy
             points += pointsPerCow;
             if (pointsAudioObject != null)
             {
-                pointsAudioObject.Play(1f, 1f + (points / pointsAudioPitchMaxPoints) * pointsAudioPitchMaxMod);
+                pointsAudioObject.Play(1f, 1f + Mathf.Clamp01(points / pointsAudioPitchMaxPoints) * pointsAudioPitchMaxMod);
             }
             CreateCow(cowSpawnPositions[Random.Range(0, cowSpawnPositions.Count)]);
             Pizza pizza = Instantiate(pizzaPrefab, pizzaSpawnTransform.position, Quaternion.Euler(Random.Range(0, 4) * 90, Random.Range(0, 4) * 90, Random.Range(0, 4) * 90));

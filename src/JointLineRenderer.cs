@@ -29,9 +29,9 @@ namespace BugAcademy
 			{
 				lineRenderer.useWorldSpace = true;
 				lineRenderer.SetPosition(0, transform.position);
-				// connectedAnchor is in the connected body's local space, hence TransformPoint; a
-				// joint without a connected body would throw here.
-				lineRenderer.SetPosition(1, joint.connectedBody.transform.TransformPoint(joint.connectedAnchor));
+				// connectedAnchor is in the connected body's local space, hence TransformPoint; with
+				// no connected body it is already a world position.
+				lineRenderer.SetPosition(1, joint.connectedBody != null ? joint.connectedBody.transform.TransformPoint(joint.connectedAnchor) : joint.connectedAnchor);
 			}
 		}
 	}

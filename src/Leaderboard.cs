@@ -88,8 +88,6 @@ namespace BugAcademy
 
 		private void OnLeaderboardTopDownloadScoresResult(LeaderboardScoresDownloaded_t callback, bool failure)
 		{
-			Debug.Log("on leaderboard top download: " + leaderboardName + ", " + CallbackToString(callback));
-
 			if (callback.m_cEntryCount > 0)
 			{
 				topEntries = new LeaderboardEntry_t[callback.m_cEntryCount];
@@ -99,16 +97,19 @@ namespace BugAcademy
 				}
 			}
 
+			// Logged after the read: Steam frees the downloaded entries once each has been read.
+			Debug.Log("on leaderboard top download: " + leaderboardName + ", " + CallbackToString(callback, topEntries));
+
 			topEntriesLoaded = true;
 			ShowEntries();
 		}
 
 		private void OnLeaderboardUserDownloadScoresResult(LeaderboardScoresDownloaded_t callback, bool failure)
 		{
-			Debug.Log("on leaderboard user download: " + leaderboardName + ", " + CallbackToString(callback));
-
 			// Entry 0 is read even when the player has no entry on the board.
 			SteamUserStats.GetDownloadedLeaderboardEntry(callback.m_hSteamLeaderboardEntries, 0, out userEntry, null, 0);
+
+			Debug.Log("on leaderboard user download: " + leaderboardName + ", " + CallbackToString(callback, new[] { userEntry }));
 
 			userEntryLoaded = true;
 			ShowEntries();
@@ -180,15 +181,15 @@ namespace BugAcademy
 		}
 
 		/// <summary>
-		/// Debug text listing each downloaded entry's persona name and score.
+		/// Debug text listing each downloaded entry's persona name and score, from the entries
+		/// already read out of the download.
 		/// </summary>
-		public static string CallbackToString(LeaderboardScoresDownloaded_t callback)
+		public static string CallbackToString(LeaderboardScoresDownloaded_t callback, LeaderboardEntry_t[] entries)
 		{
 			string result = "(count: " + callback.m_cEntryCount + ", entries: ";
-			LeaderboardEntry_t leaderboardEntry = new LeaderboardEntry_t();
 			for (int i = 0; i < callback.m_cEntryCount; i++)
 			{
-				SteamUserStats.GetDownloadedLeaderboardEntry(callback.m_hSteamLeaderboardEntries, i, out leaderboardEntry, null, 0);
+				LeaderboardEntry_t leaderboardEntry = entries[i];
 
 				result += SteamFriends.GetFriendPersonaName(leaderboardEntry.m_steamIDUser) + " " + leaderboardEntry.m_nScore + ", ";
 			}

@@ -21,7 +21,7 @@ namespace BugAcademy
 			rotationTarget = transform.eulerAngles;
 		}
 
-		protected virtual void Update()
+		protected virtual void FixedUpdate()
 		{
 			// Torque grows with the angle difference and is reduced by spin, like a damped spring.
 			Vector3 force = Helper.EulerAnglesDifference(rotationTarget, transform.eulerAngles) * limitForce - rigidbody.angularVelocity * damping;

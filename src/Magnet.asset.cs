@@ -20,9 +20,9 @@ namespace BugAcademy
 
 		private void OnTriggerEnter(Collider other)
 		{
-			// Only solid colliders count, and the Contains check keeps a body with several
-			// colliders from being added twice.
-			if (!other.isTrigger && other.GetComponentInParent<MagnetPull>() is MagnetPull magnet && magnet != null && !magnets.Contains(magnet))
+			// Only solid colliders count; a body is listed once for each of its colliders inside, so
+			// it stays pulled until the last one leaves.
+			if (!other.isTrigger && other.GetComponentInParent<MagnetPull>() is MagnetPull magnet && magnet != null)
 			{
 				magnets.Add(magnet);
 			}
@@ -49,7 +49,8 @@ namespace BugAcademy
 					magnets.RemoveAt(i);
 					i--;
 				}
-				else if (magnets[i].enabled)
+				// A body listed for several colliders is pulled once, at its first entry.
+				else if (magnets[i].enabled && magnets.IndexOf(magnets[i]) == i)
 				{
 					Vector3 direction = center - magnets[i].rigidbody.transform.position;
 					float distance = direction.magnitude;

@@ -23,9 +23,9 @@ namespace BugAcademy
 			}
 			if (tvMeshRenderer != null)
 			{
-				// Gives this screen its own material copy so scrolling its offset does not affect
-				// other renderers.
-				tvMaterial = Instantiate(tvMeshRenderer.material);
+				// Reading material gives this screen its own copy, so scrolling its offset does not
+				// affect other renderers.
+				tvMaterial = tvMeshRenderer.material;
 				tvMeshRenderer.material = tvMaterial;
 			}
 		}

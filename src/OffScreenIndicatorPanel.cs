@@ -123,7 +123,7 @@ namespace BugAcademy
                     // The index is then decremented so the next item is not skipped.
                     if (!indicators[i].isReallyVisible)
                     {
-                        Destroy(indicators[i]);
+                        Destroy(indicators[i].gameObject);
                         indicators.RemoveAt(i);
                         i--;
                     }

@@ -33,7 +33,7 @@ namespace BugAcademy
         {
             base.Update();
             // A duration of zero or less lets the system run until deactivated.
-            if (particles.isPlaying && duration > 0.0f && Time.time - time > duration)
+            if (particles != null && particles.isPlaying && duration > 0.0f && Time.time - time > duration)
                 particles.Stop();
         }
     }

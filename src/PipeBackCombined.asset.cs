@@ -102,9 +102,13 @@ namespace BugAcademy
 				// one segment.
 				path = new PathData[pipes.Length - 1];
 				pathLength = 0;
+				// worldPosition takes a new random offset at each read, so each pipe is read once.
+				Vector3 waypoint = pipes[0].worldPosition;
 				for (int i = 0; i < pipes.Length - 1; i++)
 				{
-					path[i] = new PathData(pipes[i].worldPosition, pipes[i + 1].worldPosition);
+					Vector3 nextWaypoint = pipes[i + 1].worldPosition;
+					path[i] = new PathData(waypoint, nextWaypoint);
+					waypoint = nextWaypoint;
 					pathLength += path[i].length;
 				}
 				dynamicObject = Instantiate(prefab, PathData.GetPosition(0, path), Quaternion.identity);

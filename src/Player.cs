@@ -175,6 +175,17 @@ namespace BugAcademy
                 mainBug = null;
             }
 
+            if (bug is WingedBug)
+            {
+                WingedBug wingedBug = bug as WingedBug;
+                // Its wing sound leaves the shared audio before the link is cleared.
+                if (wingedBug.wingsAudio != null)
+                {
+                    wingedBug.wingsAudio.Stop(wingedBug.mainRigidbody.transform);
+                }
+                wingedBug.wingsAudio = null;
+            }
+
             if (bug is Mosquito)
             {
                 Mosquito mosquito = bug as Mosquito;

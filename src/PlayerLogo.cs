@@ -21,9 +21,8 @@ namespace BugAcademy
         {
             if (_logo != null)
             {
-                // controls is null while paused or before Rewired is ready, and is read here
-                // without a check.
-                if (controls.anyKey)
+                // controls is null while paused or before Rewired is ready.
+                if (controls != null && controls.anyKey)
                 {
                     _logo = null;
                     mainBug.gameObject.SetActive(true);

@@ -27,7 +27,7 @@ namespace BugAcademy
 
         void Update()
         {
-            for (int i = 0; i < objects.Count; i++)
+            for (int i = 0; i < objects.Count && i < indicators.Count; i++)
             {
                 indicators[i].transform.localPosition = new Vector3(
                     radarRect.xMin + Mathf.Clamp01((objects[i].transform.position.x - worldRect.xMin) / worldRect.width) * radarRect.width,

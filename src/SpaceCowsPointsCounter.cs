@@ -20,7 +20,7 @@ namespace BugAcademy
                 time += Time.deltaTime;
 
                 float objectsMod = (float)countActivator.objectsCount / (float)countActivator.targetCount;
-                float timeMod = (time - startTime) / (endTime - startTime);
+                float timeMod = Mathf.Clamp01((time - startTime) / (endTime - startTime));
                 points += objectsMod * Time.deltaTime * (startMultiplier + timeMod * (endMultiplier - startMultiplier));
             }
         }

@@ -38,9 +38,9 @@ namespace BugAcademy
                         if (spawnedObjects[i] == null || spawnedObjects[i].isDestroyed)
                             spawnedObjects.RemoveAt(i);
                     }
-                    // Oldest first are destroyed; the check runs before adding, so up to
-                    // maxSpawnCount plus one can exist at once.
-                    while (spawnedObjects.Count > maxSpawnCount)
+                    // Oldest first are destroyed; the check runs before adding, so it leaves room
+                    // for the new one and at most maxSpawnCount exist at once.
+                    while (spawnedObjects.Count >= maxSpawnCount)
                     {
                         spawnedObjects[0].Destroy();
                         spawnedObjects.RemoveAt(0);

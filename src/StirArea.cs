@@ -87,6 +87,13 @@ namespace BugAcademy
             float maxStir = 0;
             for (int i = 0; i < rigidbodyData.Count; i++)
             {
+                // A body destroyed inside sends no exit, so it is dropped here.
+                if (rigidbodyData[i].rigidbody == null)
+                {
+                    rigidbodyData.RemoveAt(i);
+                    i--;
+                    continue;
+                }
                 // Speeds are divided by their thresholds, so 1 means exactly at the threshold; a
                 // threshold of zero or less disables that measure.
                 float angularStir = angularStirThreshold > 0 ? rigidbodyData[i].rigidbody.angularVelocity.magnitude / angularStirThreshold : 0;

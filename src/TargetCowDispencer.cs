@@ -84,7 +84,7 @@ namespace BugAcademy
                             List<Transform> spawnTransformPositions = new List<Transform>(spawnPositions);
                             // Each spawn point is used at most once per batch; leftover count
                             // carries to the next batch.
-                            while (count >= 1 && spawnTransformPositions.Count > 0)
+                            while (count >= 1 && spawnTransformPositions.Count > 0 && (maxSpawnCount <= 0 || spawnedObjects.Count < maxSpawnCount))
                             {
                                 int index = Random.Range(0, spawnTransformPositions.Count);
                                 Spawn(spawnTransformPositions[index].position);

@@ -14,7 +14,7 @@ namespace BugAcademy
         {
             if (targetCowArea != null)
             {
-                targetCowArea.onCowDestroyed = OnCowDestroyed;
+                targetCowArea.onCowDestroyed += OnCowDestroyed;
             }
         }
 

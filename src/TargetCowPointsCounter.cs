@@ -18,7 +18,7 @@ namespace BugAcademy
             {
                 if (targetCowAreas[i] != null)
                 {
-                    targetCowAreas[i].onCowDestroyed = OnCowDestroyed;
+                    targetCowAreas[i].onCowDestroyed += OnCowDestroyed;
                 }
             }
         }

@@ -72,10 +72,10 @@ namespace BugAcademy
                     -Vector3.forward,
                 };
 
-                // DestroyImmediate runs while the children are being iterated.
-                foreach (Transform transform in transform)
+                // Children are destroyed from the last, so none is skipped while the list shrinks.
+                for (int i = transform.childCount - 1; i >= 0; i--)
                 {
-                    DestroyImmediate(transform.gameObject);
+                    DestroyImmediate(transform.GetChild(i).gameObject);
                 }
 
                 // The copy is taken after old children are removed, so it holds no nested shadows.

@@ -109,6 +109,11 @@ namespace BugAcademy.Tests
 			zone.ignoreSleeping = true;
 			Step();
 			Assert.Equal(new List<bool> { true, false }, calls);
+			fly.body.state = BugBody.State.Normal;
+			Step();
+			Object.Destroy(go); // a bug destroyed inside sends no exit
+			Step(2);
+			Assert.Equal(new List<bool> { true, false, true, false }, calls);
 		}
 
 		[Fact]
@@ -507,6 +512,8 @@ namespace BugAcademy.Tests
 			timed.Activate(true);
 			timed.Activate(false);
 			Assert.False(timed.particles.isPlaying);
+			Add<ParticleActiveObject>().Activate(true); // with no particle system assigned
+			Assert.Empty(Errors(() => Step()));
 		}
 	}
 }

@@ -77,6 +77,7 @@ namespace BugAcademy.Tests
 		public void PlayerSteersTheSwarm_PullsFollowers_WakesATouchedBug_AndAction4ReleasesOne()
 		{
 			Player player = Add<Player>();
+			player.audioWings = Add<AudioActiveObject>("Wings").gameObject.AddComponent<MultiSourceAudio>();
 			Fly main = MakeBug<Fly>(Vector3.zero);
 			Fly follower = MakeBug<Fly>(new Vector3(-10f, 0f, 0f));
 			Fly sleeper = MakeBug<Fly>(new Vector3(1f, 0f, 0f));
@@ -100,6 +101,7 @@ namespace BugAcademy.Tests
 			Assert.Equal(new List<Bug> { main, sleeper }, player.bugs);
 			Assert.True(follower.IsSleeping);
 			Assert.Null(follower.player);
+			Assert.Null(follower.wingsAudio);
 			Assert.Equal(Vector3.zero, WingForce(follower));
 		}
 
@@ -565,6 +567,9 @@ namespace BugAcademy.Tests
 			target.movePositionOn = new Vector3(50f, 0f, 0f);
 			target.movePositionOff = new Vector3(-50f, 0f, 0f);
 
+			target.Activate(true);
+			Assert.Equal(Vector3.zero, ai.position); // movePosition off: the bugs keep their point
+			target.movePosition = true;
 			target.Activate(true);
 			Step(3);
 			Assert.True(WingForce(bug).x > 99f);

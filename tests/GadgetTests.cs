@@ -54,16 +54,19 @@ namespace BugAcademy.Tests
 			go.SetActive(true);
 			DynamicObject can = NewObject(new Vector3(1, 0, 0));
 			can.gameObject.AddComponent<MagnetPull>().rigidbody = can.mainRigidbody;
+			Collider[] colliders = { can.GetComponent<Collider>(), can.gameObject.AddComponent<SphereCollider>() };
 			Physics.autoSimulation = false;
 
-			Enter(magnet, can);
-			Enter(magnet, can);
+			foreach (Collider collider in colliders)
+				go.SendMessage("OnTriggerEnter", collider);
 			Step(1, 0.02f);
-			Enter(magnet, can, "OnTriggerExit");
+			go.SendMessage("OnTriggerExit", colliders[0]); // its other collider is still inside
+			Step(1, 0.02f);
+			go.SendMessage("OnTriggerExit", colliders[1]);
 			Step(1, 0.02f);
 
-			AssertNear(new Vector3(-0.5f, 0, 0), can.mainRigidbody.velocity);
-			AssertNear(new Vector3(0.5f, 0, 0), magnet.rigidbody.velocity);
+			AssertNear(new Vector3(-1f, 0, 0), can.mainRigidbody.velocity); // pulled once a step, two steps
+			AssertNear(new Vector3(1f, 0, 0), magnet.rigidbody.velocity);
 		}
 
 		[Fact]
@@ -224,6 +227,10 @@ namespace BugAcademy.Tests
 			free.transform.position = new Vector3(1, 0, 0);
 			LineRenderer freeLine = free.gameObject.AddComponent<LineRenderer>();
 			free.gameObject.AddComponent<SpringJointLineRenderer>();
+			SpringJoint world = Add<SpringJoint>("World"); // tied to a world point, no connected body
+			world.connectedAnchor = new Vector3(3, 3, 3);
+			LineRenderer worldLine = world.gameObject.AddComponent<LineRenderer>();
+			world.gameObject.AddComponent<JointLineRenderer>();
 			SpringJointsLineRenderer chain = Add<SpringJointsLineRenderer>();
 			chain.springJoints = new[] { tied, free };
 			chain.lineRenderer = chain.gameObject.AddComponent<LineRenderer>();
@@ -238,6 +245,7 @@ namespace BugAcademy.Tests
 
 			Assert.Equal(new[] { new Vector3(1, 0, 0), new Vector3(5, 2, 0) }, new[] { jointLine.GetPosition(0), jointLine.GetPosition(1) });
 			Assert.Equal(new[] { Vector3.up, new Vector3(2, 3, 3) }, new[] { freeLine.GetPosition(0), freeLine.GetPosition(1) });
+			Assert.Equal(new Vector3(3, 3, 3), worldLine.GetPosition(1));
 			Assert.Equal(new[] { new Vector3(5, 2, 0), new Vector3(3, 3, 3), new Vector3(1, 1, 0) }, Enumerable.Range(0, 3).Select(chain.lineRenderer.GetPosition));
 			LineRenderer ropeLine = rope.GetComponent<LineRenderer>();
 			Assert.Equal(5, ropeLine.positionCount);
@@ -266,9 +274,14 @@ namespace BugAcademy.Tests
 			Physics.autoSimulation = false;
 
 			root.localScale = Vector3.one * 3;
-			Step();
+			Rigidbody limited = limit.GetComponent<Rigidbody>();
+			Step(25, 1f / 240f); // five physics steps at a high frame rate
+			float fastFrames = limited.angularVelocity.y;
+			limited.angularVelocity = Vector3.zero;
+			Step(3, 1f / 30f); // five more at a low one
 
-			Assert.True(limit.GetComponent<Rigidbody>().angularVelocity.y < 0);
+			Assert.True(fastFrames < 0);
+			Assert.Equal(fastFrames, limited.angularVelocity.y, 3);
 			AssertNear(new Vector3(6, 0, 0), prop.transform.position);
 			AssertNear(new Vector3(5, 0, 0), joint.connectedAnchor);
 		}
@@ -306,6 +319,10 @@ namespace BugAcademy.Tests
 			go.SendMessage("OnTriggerExit", handle);
 			StepSeconds(0.2f);
 			Assert.Equal(1f, stir.totalStir);
+			DynamicObject lost = NewObject(Vector3.zero, DynamicObject.Type.Spoon);
+			lost.mainRigidbody.angularVelocity = new Vector3(0, 20, 0);
+			Enter(stir, lost);
+			Object.Destroy(lost.gameObject); // no exit comes for it
 			Enter(stir, spoon, "OnTriggerExit");
 			StepSeconds(1f);
 			Assert.InRange(stir.totalStir, 0.45f, 0.55f);
@@ -525,6 +542,7 @@ namespace BugAcademy.Tests
 			WallFull full = go.AddComponent<WallFull>();
 			(full.wallSize, full.uv1Rect) = (new Vector3(4, 2, 1), new Rect(0, 0, 1, 0.5f));
 			new GameObject("Old").transform.SetParent(go.transform);
+			new GameObject("Old2").transform.SetParent(go.transform);
 			Block block = Add<Block>();
 			(block.top, block.middle) = (new GameObject("Top"), new GameObject("Middle"));
 			IsometricPack3dTile tile = Add<IsometricPack3dTile>();

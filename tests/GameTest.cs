@@ -59,5 +59,16 @@ namespace BugAcademy.Tests
 		{
 			Step(Mathf.CeilToInt(seconds / deltaTime), deltaTime);
 		}
+
+		/// <summary>What was logged as errors while action ran: the engine logs an exception thrown in a message and goes on.</summary>
+		protected static string Errors(Action action)
+		{
+			TextWriter stderr = Console.Error;
+			StringWriter errors = new StringWriter();
+			Console.SetError(errors);
+			try { action(); }
+			finally { Console.SetError(stderr); }
+			return errors.ToString();
+		}
 	}
 }

@@ -287,7 +287,7 @@ namespace BugAcademy.Tests
 		}
 
 		[Fact]
-		public void TargetCowDeliveredIntoTheAreaIsDestroyedAndScoredOnce()
+		public void TargetCowDeliveredIntoTheAreaIsDestroyed_ScoredOnce_AndCountedForTheFinish()
 		{
 			TargetCowArea area = NewArea<TargetCowArea>();
 			TargetCowPointsCounter counter = Make<TargetCowPointsCounter>(c =>
@@ -295,12 +295,17 @@ namespace BugAcademy.Tests
 				c.targetCowAreas = new[] { area };
 				c.pointsPerCow = 5f;
 			});
+			TargetCowFinishActivator finish = Make<TargetCowFinishActivator>(f =>
+			{
+				f.targetCowArea = area; f.max = 2f;
+			});
 			TargetCow cow = NewTargetCow();
 			foreach (Collider part in cow.GetComponents<Collider>())
 				area.SendMessage("OnTriggerEnter", part);
 			Step();
 			Assert.True(cow == null);
 			Assert.Equal(5f, counter.GetPoints());
+			Assert.Equal("1/2", finish.GetLabelText());
 		}
 
 		[Fact]
@@ -698,12 +703,13 @@ namespace BugAcademy.Tests
 		public void ArrowOfADestroyedTargetFadesThenIsRemoved()
 		{
 			MyIndicator arrow = ArrowFor(new Vector3(30f, 0f, 0f));
+			GameObject arrowObject = arrow.gameObject;
 			Step(20);
 			UnityEngine.Object.Destroy(arrow.target.gameObject);
 			Step(2);
 			Assert.False(arrow == null || arrow.visible);
 			Step(40);
-			Assert.True(arrow == null);
+			Assert.True(arrowObject == null);
 		}
 
 		[Fact]

@@ -236,7 +236,7 @@ namespace BugAcademy.Tests
 		}
 
 		[Fact]
-		public void SoundStaysSilentWhileDisabledAndIsNotRestartedWhilePlaying()
+		public void SoundStaysSilentWhileDisabled_IsNotRestartedWhilePlaying_AndPausesWithItsObject()
 		{
 			Add<AudioListener>();
 			AudioActiveObject audio = NewAudio(Vector3.zero, AudioActiveObject.Channel.None);
@@ -251,6 +251,12 @@ namespace BugAcademy.Tests
 			audio.Play(1f);
 			Assert.Same(playing, audio.audioSource);
 			Assert.Equal(0.5f, audio.Volume, 3);
+
+			(audio.playOnStart, audio.pauseOnDisable) = (true, true);
+			audio.gameObject.SetActive(false);
+			Assert.False(audio.IsPlaying);
+			audio.gameObject.SetActive(true);
+			Assert.True(audio.IsPlaying);
 		}
 
 		[Theory]

@@ -238,6 +238,30 @@ namespace BugAcademy.Tests
 		}
 
 		[Fact]
+		public void Hub_Logo_HoldsTheMainBugBackThroughAPause_UntilAKey()
+		{
+			Add<EventSystem>();
+			PlayerLogo player = Add<PlayerLogo>();
+			player.followCamera = Add<FollowCamera>();
+			player.followCamera.springJoint = player.followCamera.gameObject.AddComponent<SpringJoint>();
+			MakeScene<HubScene>(player, h =>
+			{
+				h.levelId = ID.Hub_Main;
+				h.mainBugPrefab = MakeFly(Vector3.zero, false);
+				h.logo = Add<DynamicObject>("Logo");
+			});
+			Step();
+			Assert.False(player.mainBug.gameObject.activeSelf);
+
+			Scene.paused = true;
+			Assert.Empty(Errors(() => Step()));
+			Scene.paused = false;
+			Step();
+			Press(KeyCode.Return);
+			Assert.True(player.mainBug.gameObject.activeSelf);
+		}
+
+		[Fact]
 		public void Hub_OnlyTheMainBugLeavingLoadsALevel_AndCongratulationsPlaysMuchy()
 		{
 			LevelPipeActiveObject pipe = MakePipe(ID.Fly_Cows, Vector3.zero);

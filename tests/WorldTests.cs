@@ -305,6 +305,9 @@ namespace BugAcademy.Tests
 				Object.Destroy(Object.FindObjectsOfType<DynamicObject>().First(d => d.transform.parent == parent).gameObject);
 			Step(2);
 			Assert.Equal(4, Alive<DynamicObject>());
+			Object.Destroy(Object.FindObjectsOfType<DynamicObject>().First(d => d.transform.parent == null).gameObject);
+			Step(2);
+			Assert.Equal(4, Alive<DynamicObject>()); // a fourth clone starts over at the first template
 		}
 
 		[Fact]
@@ -355,7 +358,9 @@ namespace BugAcademy.Tests
 		{
 			Physics.gravity = Vector3.zero;
 			SpawnActiveObject spawner = Add<SpawnActiveObject>();
-			spawner.prefabs = new[] { Prefab(Body("Ball")) };
+			DynamicObject ball = Body("Ball");
+			ball.allRigidbodies = new Rigidbody[0]; // as the engine stores an unassigned array
+			spawner.prefabs = new[] { Prefab(ball) };
 			spawner.spawnLocalDirection = Vector3.up;
 			spawner.spawnStrength = 4;
 			spawner.maxSpawnCount = 1;
@@ -367,9 +372,9 @@ namespace BugAcademy.Tests
 				spawner.Activate(true);
 			Step();
 			DynamicObject[] balls = Object.FindObjectsOfType<DynamicObject>();
-			Assert.Equal(2, balls.Length);
-			Assert.Equal(new Vector3(0, 4, 0), balls[1].mainRigidbody.velocity);
-			Assert.Equal(2f, balls[1].transform.position.x);
+			Assert.Single(balls);
+			Assert.Equal(new Vector3(0, 4, 0), balls[0].mainRigidbody.velocity);
+			Assert.Equal(2f, balls[0].transform.position.x);
 		}
 
 		[Fact]

@@ -43,6 +43,7 @@ namespace Steamworks
 		private static readonly List<Board> boards = new List<Board>();
 		private static readonly Dictionary<ulong, LeaderboardEntry_t[]> downloads = new Dictionary<ulong, LeaderboardEntry_t[]>();
 		private static readonly Dictionary<ulong, int[][]> downloadDetails = new Dictionary<ulong, int[][]>();
+		private static readonly Dictionary<ulong, HashSet<int>> downloadsRead = new Dictionary<ulong, HashSet<int>>();
 		private static readonly HashSet<string> achievements = new HashSet<string>();
 		private static ulong lastDownload;
 		private static long lastUpload;
@@ -54,6 +55,7 @@ namespace Steamworks
 				boards.Clear();
 				downloads.Clear();
 				downloadDetails.Clear();
+				downloadsRead.Clear();
 				achievements.Clear();
 				lastDownload = 0;
 				lastUpload = 0;
@@ -155,11 +157,15 @@ namespace Steamworks
 			lastDownload++;
 			downloads[lastDownload] = entries.ToArray();
 			downloadDetails[lastDownload] = details.ToArray();
+			downloadsRead[lastDownload] = new HashSet<int>();
 			LeaderboardScoresDownloaded_t result = new LeaderboardScoresDownloaded_t { m_hSteamLeaderboard = hSteamLeaderboard, m_hSteamLeaderboardEntries = new SteamLeaderboardEntries_t(lastDownload), m_cEntryCount = entries.Count };
 			return SteamAPI.QueueResult(result);
 		}
 
-		/// <summary>Reads entry index of a download (and up to cDetailsMax details); past the end the entry stays default and false is returned.</summary>
+		/// <summary>
+		/// Reads entry index of a download (and up to cDetailsMax details); past the end the entry stays default and false is
+		/// returned. As in Steam, the download is freed once each of its entries has been read, and reads then fail.
+		/// </summary>
 		public static bool GetDownloadedLeaderboardEntry(SteamLeaderboardEntries_t hSteamLeaderboardEntries, int index, out LeaderboardEntry_t pLeaderboardEntry, int[] pDetails, int cDetailsMax)
 		{
 			pLeaderboardEntry = default(LeaderboardEntry_t);
@@ -171,6 +177,14 @@ namespace Steamworks
 			{
 				int[] details = downloadDetails[hSteamLeaderboardEntries.m_SteamLeaderboardEntries][index];
 				Array.Copy(details, pDetails, Math.Min(Math.Min(cDetailsMax, pDetails.Length), details.Length));
+			}
+			ulong handle = hSteamLeaderboardEntries.m_SteamLeaderboardEntries;
+			downloadsRead[handle].Add(index);
+			if (downloadsRead[handle].Count == entries.Length)
+			{
+				downloads.Remove(handle);
+				downloadDetails.Remove(handle);
+				downloadsRead.Remove(handle);
 			}
 			return true;
 		}

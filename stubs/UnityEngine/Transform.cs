@@ -46,9 +46,11 @@ namespace UnityEngine
 			return m_children[index];
 		}
 
+		/// <summary>Walks the children by index, as the engine does, so children removed on the way shift the rest.</summary>
 		public IEnumerator GetEnumerator()
 		{
-			return m_children.ToArray().GetEnumerator();
+			for (int i = 0; i < m_children.Count; i++)
+				yield return m_children[i];
 		}
 
 		public void SetParent(Transform parent)
