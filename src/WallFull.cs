@@ -72,11 +72,8 @@ namespace BugAcademy
                     -Vector3.forward,
                 };
 
-                // Children are destroyed from the last, so none is skipped while the list shrinks.
-                for (int i = transform.childCount - 1; i >= 0; i--)
-                {
-                    DestroyImmediate(transform.GetChild(i).gameObject);
-                }
+                // Destroys every old child (from the last, so none is skipped).
+                RemoveChildren();
 
                 // The copy is taken after old children are removed, so it holds no nested shadows.
                 GameObject wallShadow = Instantiate(gameObject, transform);

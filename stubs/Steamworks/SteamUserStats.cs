@@ -179,8 +179,9 @@ namespace Steamworks
 				Array.Copy(details, pDetails, Math.Min(Math.Min(cDetailsMax, pDetails.Length), details.Length));
 			}
 			ulong handle = hSteamLeaderboardEntries.m_SteamLeaderboardEntries;
-			downloadsRead[handle].Add(index);
-			if (downloadsRead[handle].Count == entries.Length)
+			HashSet<int> read = downloadsRead[handle];
+			read.Add(index);
+			if (read.Count == entries.Length)
 			{
 				downloads.Remove(handle);
 				downloadDetails.Remove(handle);
