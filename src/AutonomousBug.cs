@@ -40,7 +40,7 @@ namespace BugAcademy
       // Offset to the home position scaled by areaSize, so drift back grows as the bug strays: 5
       // units away with areaSize 10 adds a pull of 0.5. The 0.01 floor keeps a zero size from
       // dividing by zero.
-      Vector3 v = (position - bug.mainRigidbody.transform.position) / Mathf.Max(areaSize, 0.01f);
+      Vector3 homePull = (position - bug.mainRigidbody.transform.position) / Mathf.Max(areaSize, 0.01f);
 
       if (Time.time - moveTime > moveDuration)
       {
@@ -52,7 +52,7 @@ namespace BugAcademy
       }
 
       Player.Controls controls = new Player.Controls();
-      controls.moveVector = (moveVec + v).normalized;
+      controls.moveVector = (moveVec + homePull).normalized;
       return controls;
     }
   }

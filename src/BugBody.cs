@@ -84,8 +84,8 @@ namespace BugAcademy
         // Ramps the sleep particle size between 0 and 1 over a quarter second, so the particles
         // shrink away instead of vanishing.
         sleepValue = Mathf.Clamp01(sleepValue + Time.deltaTime * 4f * (state == State.Sleeping ? 1 : -1));
-        ParticleSystem.SizeOverLifetimeModule s = sleepParticleSystem.sizeOverLifetime;
-        s.sizeMultiplier = sleepValue;
+        ParticleSystem.SizeOverLifetimeModule sizeOverLifetime = sleepParticleSystem.sizeOverLifetime;
+        sizeOverLifetime.sizeMultiplier = sleepValue;
       }
     }
 

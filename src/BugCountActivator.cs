@@ -34,10 +34,10 @@ namespace BugAcademy
         {
             if (!collider.isTrigger)
             {
-                var dObj = collider.GetComponentInParent<DynamicObject>();
-                if (dObj != null && !dObj.isDestroyed)
+                var dynamicObject = collider.GetComponentInParent<DynamicObject>();
+                if (dynamicObject != null && !dynamicObject.isDestroyed)
                 {
-                    return dObj;
+                    return dynamicObject;
                 }
             }
             return null;
@@ -108,10 +108,10 @@ namespace BugAcademy
                     i--;
                     continue;
                 }
-                var o = collidersInside[i].GetComponentInParent<Bug>();
-                if (o != null && !bugsInside.Contains(o))
+                var bug = collidersInside[i].GetComponentInParent<Bug>();
+                if (bug != null && !bugsInside.Contains(bug))
                 {
-                    bugsInside.Add(o);
+                    bugsInside.Add(bug);
                 }
             }
         }

@@ -25,19 +25,19 @@ namespace BugAcademy
         bool prevActive = false;
         void Update()
         {
-            Vector3 pos = pressGameObject.transform.localPosition - pressStartPosition;
+            Vector3 displacement = pressGameObject.transform.localPosition - pressStartPosition;
 
             // A zero component ignores that axis. Otherwise the displacement must pass the
             // threshold with the same sign, so y -0.31 passes -0.3 and -0.2 does not.
             bool active = (pressActivationVector.x == 0
-                                || (pressActivationVector.x > 0 && pos.x > pressActivationVector.x)
-                                || (pressActivationVector.x < 0 && pos.x < pressActivationVector.x)) &&
+                                || (pressActivationVector.x > 0 && displacement.x > pressActivationVector.x)
+                                || (pressActivationVector.x < 0 && displacement.x < pressActivationVector.x)) &&
                                 (pressActivationVector.y == 0
-                                || (pressActivationVector.y > 0 && pos.y > pressActivationVector.y)
-                                || (pressActivationVector.y < 0 && pos.y < pressActivationVector.y)) &&
+                                || (pressActivationVector.y > 0 && displacement.y > pressActivationVector.y)
+                                || (pressActivationVector.y < 0 && displacement.y < pressActivationVector.y)) &&
                                 (pressActivationVector.z == 0
-                                || (pressActivationVector.z > 0 && pos.z > pressActivationVector.z)
-                                || (pressActivationVector.z < 0 && pos.z < pressActivationVector.z));
+                                || (pressActivationVector.z > 0 && displacement.z > pressActivationVector.z)
+                                || (pressActivationVector.z < 0 && displacement.z < pressActivationVector.z));
 
             if (active != prevActive)
             {

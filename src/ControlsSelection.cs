@@ -114,13 +114,13 @@ namespace BugAcademy
 
         public void ReloadNames()
         {
-            List<string> list = new List<string>();
+            List<string> names = new List<string>();
             if (this.dataList != null)
             {
                 foreach (Data data in this.dataList)
-                    list.AddRange(data.GetElementMapsNames());
+                    names.AddRange(data.GetElementMapsNames());
             }
-            this.key.text = string.Join(", ", list.ToArray());
+            this.key.text = string.Join(", ", names.ToArray());
         }
 
         /// <summary>
@@ -208,8 +208,8 @@ namespace BugAcademy
 
             public ActionElementMap GetElementMap()
             {
-                List<ActionElementMap> list = GetElementMaps();
-                return (list.Count > 0) ? list[0] : null;
+                List<ActionElementMap> elementMaps = GetElementMaps();
+                return (elementMaps.Count > 0) ? elementMaps[0] : null;
             }
 
             public List<ActionElementMap> GetElementMaps()

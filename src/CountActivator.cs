@@ -73,13 +73,13 @@ namespace BugAcademy
 				}
 				else
 				{
-					var obj = collidersInside[i].GetComponentInParent<DynamicObject>();
-					if (obj != null && IsType(obj.type) && !objectsInside.Contains(obj))
+					var dynamicObject = collidersInside[i].GetComponentInParent<DynamicObject>();
+					if (dynamicObject != null && IsType(dynamicObject.type) && !objectsInside.Contains(dynamicObject))
 					{
-						objectsInside.Add(obj);
+						objectsInside.Add(dynamicObject);
 						if (disableOffScreenTargetsInside)
 						{
-							OffScreenTarget target = obj.GetComponentInChildren<OffScreenTarget>();
+							OffScreenTarget target = dynamicObject.GetComponentInChildren<OffScreenTarget>();
 							if (target != null) offScreenTargetsInside.Add(target);
 						}
 					}

@@ -69,23 +69,23 @@ namespace BugAcademy
 						}
 						if (timeOffset > spawnInterval)
 						{
-							var o = Instantiate(prefab);
-							o.gameObject.SetActive(true);
-							objects.Add(o);
+							var spawnedObject = Instantiate(prefab);
+							spawnedObject.gameObject.SetActive(true);
+							objects.Add(spawnedObject);
 							if (levelPipe != null)
 							{
 								// Objects that come through a pipe are placed but get no launch
 								// force.
-								o.Move(levelPipe.worldSpawnPoint);
+								spawnedObject.Move(levelPipe.worldSpawnPoint);
 							}
 							else
 							{
-								o.transform.position = transform.TransformPoint(localSpawnPoint);
+								spawnedObject.transform.position = transform.TransformPoint(localSpawnPoint);
 								if (forceSpawnPointWorldZ)
 								{
-									o.transform.position = new Vector3(o.transform.position.x, o.transform.position.y, spawnPointWorldZ);
+									spawnedObject.transform.position = new Vector3(spawnedObject.transform.position.x, spawnedObject.transform.position.y, spawnPointWorldZ);
 								}
-								o.AddForce(transform.TransformDirection(spawnDirection) * spawnStrength, ForceMode.VelocityChange);
+								spawnedObject.AddForce(transform.TransformDirection(spawnDirection) * spawnStrength, ForceMode.VelocityChange);
 							}
 							// Clearing the timer makes the next spawn wait for another full
 							// interval.
@@ -96,7 +96,7 @@ namespace BugAcademy
 							}
 							if (addBugPlayer != null)
 							{
-								var bug = o.GetComponent<Bug>();
+								var bug = spawnedObject.GetComponent<Bug>();
 								if (bug != null)
 								{
 									bug.body.state = BugBody.State.Normal;
@@ -105,7 +105,7 @@ namespace BugAcademy
 							}
 							if (offScreenIndicatorPanel != null)
 							{
-								var offScreenTarget = o.GetComponent<OffScreenTarget>();
+								var offScreenTarget = spawnedObject.GetComponent<OffScreenTarget>();
 								if (offScreenTarget != null)
 								{
 									offScreenIndicatorPanel.Add(offScreenTarget);
