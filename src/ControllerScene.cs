@@ -51,7 +51,7 @@ namespace BugAcademy
 
 						// Continues after showDuration, or on a button press with both axes at
 						// rest, so stick movement does not count.
-						if (asyncLoad != null && !asyncLoad.allowSceneActivation && (t > showDuration || (rePlayer != null && rePlayer.GetAnyButton() && rePlayer.GetAxis(20) == 0f && rePlayer.GetAxis(21) == 0f)))
+						if (asyncLoad != null && !asyncLoad.allowSceneActivation && (t > showDuration || (rePlayer != null && rePlayer.GetAnyButton() && rePlayer.GetAxis(Player.Controls.ActionIdMouseHorizontal) == 0f && rePlayer.GetAxis(Player.Controls.ActionIdMouseVertical) == 0f)))
 						{
 								// allowSceneActivation is only set after the iris finishes, so the
 								// transition hides the switch.

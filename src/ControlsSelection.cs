@@ -54,8 +54,8 @@ namespace BugAcademy
         {
             if (this.player != null)
             {
-                // Either of these two action ids cancels every running mapper.
-                if (this.player.GetButtonDown(12) || this.player.GetButtonDown(15))
+                // Either the UI cancel or the menu action cancels every running mapper.
+                if (this.player.GetButtonDown(Player.Controls.ActionIdUICancel) || this.player.GetButtonDown(Player.Controls.ActionIdUIMenu))
                     this.StopMapper();
             }
         }
