@@ -33,7 +33,7 @@ namespace BugAcademy
             destructionPoints += destructibleObject.destructionPoints;
             if (audioObject != null)
             {
-                audioObject.Play(1f, 1f + ((float)destructionPoints / (float)audioMaxPoints) * audioMaxMod);
+                audioObject.Play(1f, 1f + (destructionPoints / audioMaxPoints) * audioMaxMod);
             }
         }
 
