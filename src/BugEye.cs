@@ -41,7 +41,7 @@ namespace BugAcademy
       {
         // The eye leans into the force, shrunk by 20, on top of a parent-up offset of 7, so with
         // no force it looks up.
-        return constanForce.force / 20f + transform.parent.TransformDirection(new Vector3(0f, 1f, 0f)) * 7f;
+        return constanForce.force / 20f + transform.parent.TransformDirection(Vector3.up) * 7f;
       }
 
       return Vector3.zero;
