@@ -132,10 +132,10 @@ namespace BugAcademy
         _grabJoint = value;
         if (legs != null)
         {
-          foreach (BugLeg l in legs)
+          foreach (BugLeg leg in legs)
           {
             // The legs are kept in step so they draw toward the grab point.
-            l.grabJoint = grabJoint;
+            leg.grabJoint = grabJoint;
           }
         }
       }

@@ -92,8 +92,8 @@ namespace BugAcademy
 			{
 				if (pillarPair.pillarId == pillarIdToSpawn)
 				{
-					GameObject o = Instantiate(pillarPair.prefab, pillarContainer.transform);
-					o.transform.localPosition = Vector3.zero;
+					GameObject pillar = Instantiate(pillarPair.prefab, pillarContainer.transform);
+					pillar.transform.localPosition = Vector3.zero;
 					break;
 				}
 			}

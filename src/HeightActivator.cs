@@ -97,7 +97,7 @@ namespace BugAcademy
                 // steadyValue ends as the shortest still-time among counted bodies, scaled so 1
                 // means that time reached timeLimit; with no counted bodies it clamps to 1.
                 steadyValue = float.PositiveInfinity;
-                float maxUnsteadyHeight = float.NegativeInfinity;
+                float maxSteadyHeight = float.NegativeInfinity;
 
                 foreach (Data d in data)
                 {
@@ -108,7 +108,7 @@ namespace BugAcademy
                         steadyValue = Mathf.Min(steadyValue, d.time);
                         if (d.IsReady())
                         {
-                            maxUnsteadyHeight = Mathf.Max(maxUnsteadyHeight, d.GetMaxBounds(axis));
+                            maxSteadyHeight = Mathf.Max(maxSteadyHeight, d.GetMaxBounds(axis));
                         }
                         else
                         {
@@ -123,7 +123,7 @@ namespace BugAcademy
                 if (allSteady)
                 {
                     // With all counted bodies steady but none counted, this is negative infinity.
-                    currentHeight = maxUnsteadyHeight;
+                    currentHeight = maxSteadyHeight;
                 }
 
                 // maxHeight only rises and is never reset here.

@@ -55,8 +55,8 @@ namespace BugAcademy
             }
             if (pizzaSpawnParticles != null)
             {
-                ParticleSystem paritcles = Instantiate(pizzaSpawnParticles, pizza.transform.position, Quaternion.identity);
-                paritcles.Play();
+                ParticleSystem particles = Instantiate(pizzaSpawnParticles, pizza.transform.position, Quaternion.identity);
+                particles.Play();
             }
             if (pizzaSpawnAudio != null)
             {
@@ -85,8 +85,8 @@ namespace BugAcademy
             }
             if (cowSpawnParticles != null)
             {
-                ParticleSystem paritcles = Instantiate(cowSpawnParticles, hungryCow.cowDynamicObject.mainRigidbody.transform.position, Quaternion.identity);
-                paritcles.Play();
+                ParticleSystem particles = Instantiate(cowSpawnParticles, hungryCow.cowDynamicObject.mainRigidbody.transform.position, Quaternion.identity);
+                particles.Play();
             }
             if (cowSpawnAudio != null)
             {
