@@ -84,9 +84,9 @@ namespace BugAcademy
 				DestroyImmediate(pillarContainer.transform.GetChild(0).gameObject);
 			}
 
-			// Range(0, 4) with ints excludes 4, so Random picks one of the four insect pillars and
-			// never Random itself.
-			PillarId pillarIdToSpawn = (pillarId == PillarId.Random) ? (PillarId)Random.Range(0, 4) : pillarId;
+			// Range with ints excludes its upper bound, so Random picks one of the four insect
+			// pillars before it and never Random itself.
+			PillarId pillarIdToSpawn = (pillarId == PillarId.Random) ? (PillarId)Random.Range(0, (int)PillarId.Random) : pillarId;
 
 			foreach (PillarPair pillarPair in pillarPrefabs)
 			{

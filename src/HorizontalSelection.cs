@@ -8,8 +8,8 @@ using Rewired;
 namespace BugAcademy
 {
     /// <summary>
-    /// Left/right picker driven by Rewired action 13. Options, current value and change handling
-    /// come from the three delegates, usually set by a HorizontalSelectionData.
+    /// Left/right picker driven by the Rewired UI horizontal action. Options, current value and
+    /// change handling come from the three delegates, usually set by a HorizontalSelectionData.
     /// </summary>
     public class HorizontalSelection : Selectable
     {
@@ -63,14 +63,14 @@ namespace BugAcademy
             {
                 // Moving stops at both ends and does not wrap. The handler is told the new index
                 // before the label refreshes.
-                if ((this.index > 0) && (this.rePlayer.GetNegativeButtonDown(13) == true))
+                if ((this.index > 0) && (this.rePlayer.GetNegativeButtonDown(Player.Controls.ActionIdUIHorizontal) == true))
                 {
                     this.index--;
                     if (this.onValueChanged != null)
                         this.onValueChanged(this, this.index);
                     this.Refresh();
                 }
-                else if ((this.index < this.options.Count - 1) && (this.rePlayer.GetButtonDown(13) == true))
+                else if ((this.index < this.options.Count - 1) && (this.rePlayer.GetButtonDown(Player.Controls.ActionIdUIHorizontal) == true))
                 {
                     this.index++;
                     if (this.onValueChanged != null)
