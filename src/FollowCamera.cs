@@ -94,12 +94,11 @@ namespace BugAcademy
 		{
 			if (this.objectToFollowRigidbody != null)
 			{
-				var myTransform = transform;
 				var newPosition = this.objectToFollowRigidbody.transform.position + this.cameraPosition;
 				this.springJoint.connectedAnchor = newPosition;
 				// The anchor and position are set together so the spring does not pull the camera
 				// back after the jump.
-				myTransform.position = newPosition;
+				transform.position = newPosition;
 			}
 		}
 
