@@ -52,10 +52,10 @@ namespace BugAcademy
 		{
 			get
 			{
-				int miliseconds = timeMiliseconds;
-				int seconds = miliseconds / 1000;
+				int milliseconds = timeMiliseconds;
+				int seconds = milliseconds / 1000;
 				// Minutes are not padded here; 65432 ms gives "1:05.432".
-				return (seconds / 60).ToString() + ":" + (seconds % 60).ToString("D2") + "." + (miliseconds % 1000).ToString("D3");
+				return (seconds / 60).ToString() + ":" + (seconds % 60).ToString("D2") + "." + (milliseconds % 1000).ToString("D3");
 			}
 		}
 		public string pointsString => points.ToString();

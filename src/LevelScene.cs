@@ -171,14 +171,14 @@ namespace BugAcademy {
 				case LevelID.Final_Flies:
 				case LevelID.Final_Fireflies:
 				case LevelID.Final_Bees:
-					LevelProgress tmp = LevelProgress.currentLevelProgress;
+					LevelProgress previousProgress = LevelProgress.currentLevelProgress;
 					// Final_Flies, Final_Fireflies and Final_Bees keep the points of the level
 					// progress that was current before this one, so points add up across the final
 					// stages. Final_Mosquitoes is not listed, so it always starts from the fresh
-					// progress. The old progress is read into tmp before it is replaced, because
-					// the assignment on this line overwrites LevelProgress.currentLevelProgress.
+					// progress. The old progress is read into previousProgress before it is replaced,
+					// because the assignment on this line overwrites LevelProgress.currentLevelProgress.
 					levelProgress = LevelProgress.currentLevelProgress = new LevelProgress(levelId);
-					if (tmp != null) levelProgress.SetPoints(tmp.points);
+					if (previousProgress != null) levelProgress.SetPoints(previousProgress.points);
 					break;
 				default:
 					levelProgress = LevelProgress.currentLevelProgress = new LevelProgress(levelId);
