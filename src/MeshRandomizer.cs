@@ -78,21 +78,21 @@ namespace BugAcademy
 						}
 						if (this.addSphereCollider)
 						{
-								SphereCollider component = base.GetComponent<SphereCollider>();
-								if (component != null)
+								SphereCollider sphereCollider = base.GetComponent<SphereCollider>();
+								if (sphereCollider != null)
 								{
 										// Removed immediately so the new collider fits the newly
 										// chosen mesh bounds instead of the old one.
-										UnityEngine.Object.DestroyImmediate(component);
+										UnityEngine.Object.DestroyImmediate(sphereCollider);
 								}
 								base.gameObject.AddComponent<SphereCollider>();
 						}
 						if (this.addBoxCollider)
 						{
-								BoxCollider component2 = base.GetComponent<BoxCollider>();
-								if (component2 != null)
+								BoxCollider boxCollider = base.GetComponent<BoxCollider>();
+								if (boxCollider != null)
 								{
-										UnityEngine.Object.DestroyImmediate(component2);
+										UnityEngine.Object.DestroyImmediate(boxCollider);
 								}
 								base.gameObject.AddComponent<BoxCollider>();
 						}

@@ -60,7 +60,7 @@ namespace BugAcademy
 
 					float intensity = 0;
 					Color color = new Color();
-					float gravityMagnitude = 0;
+					float totalWeight = 0;
 					for (int i = 0; i < lights.Count; i++)
 					{
 						// Sources reach only half their range; with range 10 a source 2.5 away
@@ -72,13 +72,13 @@ namespace BugAcademy
 						{
 							float factor = 1 - distance / range;
 							factor *= factor;
-							gravityMagnitude += factor;
+							totalWeight += factor;
 							color += lights[i].color * factor;
 						}
 					}
 					// Intensity approaches 1 as total weight grows: a weight of 1 gives 0.5 and a
 					// weight of 3 gives 0.75.
-					intensity = 1f - 1f / (gravityMagnitude + 1);
+					intensity = 1f - 1f / (totalWeight + 1);
 					float maxChannel = Mathf.Max(color.r, Mathf.Max(color.g, color.b));
 					// Scaling by the largest channel keeps the hue while making the brightest
 					// channel 1; if nothing is in reach the colour stays black.

@@ -47,10 +47,10 @@ namespace BugAcademy
 				{
 					// Only x and y count toward the distance; z is dropped by the Vector2
 					// conversion.
-					Vector2 vector = transform.position - volumeTransform.position;
+					Vector2 offset = transform.position - volumeTransform.position;
 					// Full maxVolume up to volumeDistanceMin, silent past volumeDistanceMax; with
 					// 32 and 64, a distance of 48 gives half of maxVolume.
-					videoPlayer.SetDirectAudioVolume(0, maxVolume * Mathf.Clamp01(1 - (vector.magnitude - volumeDistanceMin) / (volumeDistanceMax - volumeDistanceMin)));
+					videoPlayer.SetDirectAudioVolume(0, maxVolume * Mathf.Clamp01(1 - (offset.magnitude - volumeDistanceMin) / (volumeDistanceMax - volumeDistanceMin)));
 				}
 			}
 

@@ -36,7 +36,7 @@ namespace BugAcademy
         void Awake()
         {
             indicators = new List<MyIndicator>();
-            foreach (OffScreenTarget prefab in targets) Add(prefab);
+            foreach (OffScreenTarget target in targets) Add(target);
             if (restrictAngles) anglesIndicators = new MyIndicator[anglesCount];
         }
 

@@ -55,14 +55,14 @@ namespace BugAcademy
             
             arrow.transform.localEulerAngles = eulerAnglesMin + (eulerAnglesMax - eulerAnglesMin) * value;
             
-            int stars = LevelProgress.currentLevelProgress.stars;
+            int starsEarned = LevelProgress.currentLevelProgress.stars;
             for (int i = 0; i < this.stars.Count; i++)
             {   
                 // Two stars earned lights the first two star objects and turns the rest off.
-                this.stars[i].Activate(i < stars);
+                this.stars[i].Activate(i < starsEarned);
             }
 
-            Activate(stars > 0);
+            Activate(starsEarned > 0);
         }
     }
 }

@@ -25,15 +25,15 @@ namespace BugAcademy
 						// with 0, never.
 						if (this.prefabs.Count > 0 && UnityEngine.Random.Range(0f, 1f) < this.chance)
 						{
-								GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.prefabs[UnityEngine.Random.Range(0, this.prefabs.Count)]);
+								GameObject instance = UnityEngine.Object.Instantiate<GameObject>(this.prefabs[UnityEngine.Random.Range(0, this.prefabs.Count)]);
 								// Position and scale are reset after parenting so the prefab sits
 								// exactly at this transform.
-								gameObject.transform.parent = base.transform;
-								gameObject.transform.localPosition = Vector3.zero;
-								gameObject.transform.localScale = Vector3.one;
+								instance.transform.parent = base.transform;
+								instance.transform.localPosition = Vector3.zero;
+								instance.transform.localScale = Vector3.one;
 								if (this.linearRotation)
 								{
-										gameObject.transform.localEulerAngles = Helper.RandomVector(this.linearRotationMin, this.linearRotationMax);
+										instance.transform.localEulerAngles = Helper.RandomVector(this.linearRotationMin, this.linearRotationMax);
 								}
 						}
 				}
