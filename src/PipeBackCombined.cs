@@ -53,17 +53,17 @@ namespace BugAcademy
 		private class PathData
 		{
 			public Vector3 position;
-			public Vector3 vector;
+			public Vector3 direction;
 			public float length;
 
 			public PathData(Vector3 p1, Vector3 p2)
 			{
 				position = p1;
-				vector = p2 - p1;
-				length = vector.magnitude;
+				direction = p2 - p1;
+				length = direction.magnitude;
 				// Two pipes in the same spot give a length of zero, and the division then yields
 				// NaN.
-				vector /= length;
+				direction /= length;
 			}
 
 			public static Vector3 GetPosition(float distance, PathData[] path)
@@ -76,7 +76,7 @@ namespace BugAcademy
 						// lies along its extension.
 						if (distance < path[i].length || i >= path.Length - 1)
 						{
-							return path[i].position + path[i].vector * distance;
+							return path[i].position + path[i].direction * distance;
 						}
 						distance -= path[i].length;
 					}
