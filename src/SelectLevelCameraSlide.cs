@@ -31,8 +31,8 @@ namespace BugAcademy
         private void SetPosition()
         {
             // period must be non-zero; with 0 the sine gets an infinite argument.
-            float time = Mathf.Sin((Time.time + startTime) * Mathf.PI * 2 / period);
-            transform.position = originalPosition + amplitude * time;
+            float wave = Mathf.Sin((Time.time + startTime) * Mathf.PI * 2 / period);
+            transform.position = originalPosition + amplitude * wave;
         }
     }
 }

@@ -19,8 +19,8 @@ namespace BugAcademy
                 lineRenderer.SetPosition(i, springJoint.connectedBody != null ? springJoint.connectedBody.transform.TransformPoint(springJoint.connectedAnchor) : springJoint.connectedAnchor);
             }
             // Needs at least one joint.
-            SpringJoint sp = springJoints[springJoints.Length - 1];
-            lineRenderer.SetPosition(springJoints.Length, sp.transform.TransformPoint(sp.anchor));
+            SpringJoint lastJoint = springJoints[springJoints.Length - 1];
+            lineRenderer.SetPosition(springJoints.Length, lastJoint.transform.TransformPoint(lastJoint.anchor));
         }
     }
 }

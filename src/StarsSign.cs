@@ -15,10 +15,10 @@ namespace BugAcademy
             // Shows the required star count; objects activate once the player's total reaches it.
             text.text = stars.ToString();
 
-            bool enabled = GameProgress.Instance.stars >= stars;
+            bool starsReached = GameProgress.Instance.stars >= stars;
             foreach (ActiveObject activeObject in activeObjects)
             {
-                activeObject.Activate(enabled);
+                activeObject.Activate(starsReached);
             }
         }
     }

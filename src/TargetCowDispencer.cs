@@ -113,15 +113,15 @@ namespace BugAcademy
             // Activated in case the template object is kept inactive.
             spawnedObject.gameObject.SetActive(true);
             spawnedObjects.Add(spawnedObject);
-            DestructibleObject destObj = spawnedObject.GetComponent<DestructibleObject>();
-            if (destObj != null && pointsCounter != null)
+            DestructibleObject destructibleObject = spawnedObject.GetComponent<DestructibleObject>();
+            if (destructibleObject != null && pointsCounter != null)
             {
-                pointsCounter.Add(destObj);
+                pointsCounter.Add(destructibleObject);
             }
-            OffScreenTarget offTarget = spawnedObject.GetComponent<OffScreenTarget>();
-            if (offTarget != null && indicatorPanel != null)
+            OffScreenTarget offScreenTarget = spawnedObject.GetComponent<OffScreenTarget>();
+            if (offScreenTarget != null && indicatorPanel != null)
             {
-                indicatorPanel.Add(offTarget);
+                indicatorPanel.Add(offScreenTarget);
             }
         }
     }

@@ -50,11 +50,11 @@ namespace BugAcademy
 
             // Eased 0..1 factor that blends position, scale and angle from the hide values to the
             // show values.
-            float sign = Helper.EaseSineOut(time / 0.5f);
+            float blend = Helper.EaseSineOut(time / 0.5f);
 
-            rectTransform.anchoredPosition = new Vector2(rectTransform.anchoredPosition.x, positionYHide + (positionYShow - positionYHide) * sign);
-            rectTransform.localScale = Vector3.one * (scaleHide + (scaleShow - scaleHide) * sign);
-            rectTransform.localEulerAngles = new Vector3(0f, 0f, angleHide + (angleShow - angleHide) * sign);
+            rectTransform.anchoredPosition = new Vector2(rectTransform.anchoredPosition.x, positionYHide + (positionYShow - positionYHide) * blend);
+            rectTransform.localScale = Vector3.one * (scaleHide + (scaleShow - scaleHide) * blend);
+            rectTransform.localEulerAngles = new Vector3(0f, 0f, angleHide + (angleShow - angleHide) * blend);
         }
 
         /// <summary>
