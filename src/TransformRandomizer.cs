@@ -29,7 +29,7 @@ namespace BugAcademy
 						{
 								// Integer Range excludes the max, so min 0, max 4 with step 90
 								// gives 0, 90, 180 or 270.
-								base.transform.localEulerAngles = this.rotationZero + new Vector3((float)Random.Range(this.discreteRotationMin.x, this.discreteRotationMax.x) * this.discreteRotationStep.x, (float)Random.Range(this.discreteRotationMin.y, this.discreteRotationMax.y) * this.discreteRotationStep.y, (float)Random.Range(this.discreteRotationMin.z, this.discreteRotationMax.z) * this.discreteRotationStep.z);
+								base.transform.localEulerAngles = this.rotationZero + new Vector3(Random.Range(this.discreteRotationMin.x, this.discreteRotationMax.x) * this.discreteRotationStep.x, Random.Range(this.discreteRotationMin.y, this.discreteRotationMax.y) * this.discreteRotationStep.y, Random.Range(this.discreteRotationMin.z, this.discreteRotationMax.z) * this.discreteRotationStep.z);
 						}
 						// When both modes are on, the linear rotation overwrites the discrete one.
 						if (this.linearRotation)
