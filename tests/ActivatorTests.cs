@@ -6,7 +6,7 @@ using Xunit;
 
 namespace BugAcademy.Tests
 {
-	/// <summary>J18 switches fed by the world (activators) and J19 the reactions to them (active objects).</summary>
+	/// <summary>Switches fed by the world (activators) and the reactions to them (active objects).</summary>
 	public class ActivatorTests : GameTest
 	{
 		/// <summary>A solid body with a DynamicObject, as a level holds one (no gravity, so it stays put).</summary>
@@ -351,7 +351,7 @@ namespace BugAcademy.Tests
 			Assert.False(zone.activeObject.IsActivated());
 		}
 
-		// ---------------- J19: active objects ----------------
+		// ---------------- active objects ----------------
 
 		[Fact]
 		public void SwitchActiveObject_SwapsItsObjects_AndTurnsItselfOffAfterDuration()

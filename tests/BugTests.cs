@@ -7,7 +7,7 @@ using Xunit;
 
 namespace BugAcademy.Tests
 {
-	/// <summary>J12-J17: the swarm, grabbing, the mosquito, firefly light, the queen bee and the AI bugs.</summary>
+	/// <summary>The swarm, grabbing, the mosquito, firefly light, the queen bee and the AI bugs.</summary>
 	public class BugTests : GameTest
 	{
 		static Keyboard Keys => ReInput.controllers.Keyboard;
@@ -71,7 +71,7 @@ namespace BugAcademy.Tests
 		static void Hit(Bug bug, float impulse) => bug.body.gameObject.SendMessage("OnCollisionEnter", new Collision(null, new Vector3(0f, impulse, 0f)));
 		static void Press(KeyCode key, bool down = true) => Keys.SetKey(key, down);
 
-		// ---------------- J12 steer the swarm ----------------
+		// ---------------- steer the swarm ----------------
 
 		[Fact]
 		public void PlayerSteersTheSwarm_PullsFollowers_WakesATouchedBug_AndAction4ReleasesOne()
@@ -208,7 +208,7 @@ namespace BugAcademy.Tests
 			Assert.True(leaner.transform.forward.x > 0.5f); // force 100 right: (5, 7) direction
 		}
 
-		// ---------------- J13 grab and carry ----------------
+		// ---------------- grab and carry ----------------
 
 		[Fact]
 		public void BugGrabsATouchedObjectWithAction2_LegsReachIt_ActivatorOn_UntilReleased()
@@ -299,7 +299,7 @@ namespace BugAcademy.Tests
 			Assert.Same(next, main.grabObject);
 		}
 
-		// ---------------- J14 mosquito ----------------
+		// ---------------- mosquito ----------------
 
 		[Fact]
 		public void MosquitoFillsInFluidThenSpraysAFireOut()
@@ -428,7 +428,7 @@ namespace BugAcademy.Tests
 			Assert.Equal(2, fires.Count(f => f.strength == 1f));
 		}
 
-		// ---------------- J15 firefly light ----------------
+		// ---------------- firefly light ----------------
 
 		[Fact]
 		public void FirefliesLightBlendsTheSwarmsColoursByDistance()
@@ -465,7 +465,7 @@ namespace BugAcademy.Tests
 			});
 		}
 
-		// ---------------- J16 queen bee ----------------
+		// ---------------- queen bee ----------------
 
 		static QueenBee MakeQueen()
 		{
@@ -554,7 +554,7 @@ namespace BugAcademy.Tests
 			Assert.True(drone == null);
 		}
 
-		// ---------------- J17 AI bugs ----------------
+		// ---------------- AI bugs ----------------
 
 		[Fact]
 		public void AutonomousBugHeadsForThePointItsActiveObjectSets()

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace BugAcademy.Tests
 {
-	/// <summary>Physics gadgets (J31), hats (J32), level-building tools (J33).</summary>
+	/// <summary>Physics gadgets, hats, level-building tools.</summary>
 	public class GadgetTests : GameTest
 	{
 		static GameObject Inactive(string name, Transform parent = null)
@@ -40,7 +40,7 @@ namespace BugAcademy.Tests
 			Assert.True((expected - actual).magnitude < 1e-3f, $"expected {expected}, got {actual}");
 		}
 
-		// J31
+		// physics gadgets
 		[Fact]
 		public void MagnetPullsABodyInsideItsRadiusAndIsPulledBack()
 		{
@@ -328,7 +328,7 @@ namespace BugAcademy.Tests
 			Assert.InRange(stir.totalStir, 0.45f, 0.55f);
 		}
 
-		// J32
+		// hats
 		static HatPlacer NewHatPlacer(Transform parent, params Hat.HatId[] ids)
 		{
 			HatPlacer placer = Add<HatPlacer>("Placer", parent);
@@ -429,7 +429,7 @@ namespace BugAcademy.Tests
 			Assert.Equal("3", selector.sign.GetComponentInChildren<TMP_Text>().text);
 		}
 
-		// J33
+		// level-building tools
 		[Fact]
 		public void UvMapperGivesEveryVertexTheColourCellEvenWithoutSourceUv2()
 		{

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace BugAcademy.Tests
 {
-	/// <summary>Cows, race laps, laser alarm, painting, off-screen arrows and radar, tutorial hints (J23-J28).</summary>
+	/// <summary>Cows, race laps, laser alarm, painting, off-screen arrows and radar, tutorial hints.</summary>
 	public class LevelPartsTests : GameTest
 	{
 		// Fields set before the object wakes, as a scene holds them; objects under Prefabs() are prefabs that wake only as clones.
@@ -409,7 +409,7 @@ namespace BugAcademy.Tests
 			Assert.Null(second.player);
 		}
 
-		// J24 race
+		// race
 		[Fact]
 		public void RaceCountsLapsThroughCheckpointsInOrderAndFinishesAfterTheLast()
 		{
@@ -436,7 +436,7 @@ namespace BugAcademy.Tests
 			Assert.Equal("2/2", race.GetLabelText());
 		}
 
-		// J25 laser alarm
+		// laser alarm
 		[Fact]
 		public void LaserBeamCatchesTheMainBugPenalisesAndSwitchesOffThenFollowsItsTimetable()
 		{
@@ -540,7 +540,7 @@ namespace BugAcademy.Tests
 			Assert.Equal(afterCatch + 1f, Read(counter.GetTime, 10), 3);
 		}
 
-		// J26 painting
+		// painting
 		[Fact]
 		public void PaintingCameraFramesTheCanvasAndTheComparisonScoresAndActivates()
 		{
@@ -635,7 +635,7 @@ namespace BugAcademy.Tests
 			Assert.Single(Saved("diploma"));
 		}
 
-		// J27 off-screen arrows and radar
+		// off-screen arrows and radar
 		[Fact]
 		public void OffScreenTargetGetsAnEdgeArrowThatHidesOnceTheTargetIsInView()
 		{
@@ -733,7 +733,7 @@ namespace BugAcademy.Tests
 			Assert.Equal(new Vector3(25f, -25f, 0f), radar.transform.GetChild(0).localPosition);
 		}
 
-		// J28 tutorial hints
+		// tutorial hints
 		[Fact]
 		public void TutorialAreaShowsTheLocalizedHintWhileTheMainBugIsInside()
 		{

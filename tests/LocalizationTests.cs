@@ -9,7 +9,7 @@ using TextId = BugAcademy.LocalizationManager.TextId;
 
 namespace BugAcademy.Tests
 {
-	/// <summary>Localized texts and the language switch (J11), and the text fallback rules.</summary>
+	/// <summary>Localized texts and the language switch, and the text fallback rules.</summary>
 	public class LocalizationTests : GameTest
 	{
 		static TMP_Text Label<T>(string text = "") where T : Component

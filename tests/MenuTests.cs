@@ -14,7 +14,7 @@ using LevelID = BugAcademy.LevelScene.LevelID;
 
 namespace BugAcademy.Tests
 {
-	/// <summary>Leaderboard panel, star-gated signs, options pickers and control rebinding (J7-J10).</summary>
+	/// <summary>Leaderboard panel, star-gated signs, options pickers and control rebinding.</summary>
 	public class MenuTests : GameTest
 	{
 		static Keyboard keyboard => ReInput.controllers.Keyboard;
@@ -42,7 +42,7 @@ namespace BugAcademy.Tests
 			Step();
 		}
 
-		// ---------- J7 leaderboard ----------
+		// ---------- leaderboard ----------
 
 		static Leaderboard Board(LevelID levelId, int lineCount)
 		{
@@ -90,7 +90,7 @@ namespace BugAcademy.Tests
 			Assert.Equal("1.", board.textLines[0].textNo.text);
 		}
 
-		// ---------- J8 star-gated signs ----------
+		// ---------- star-gated signs ----------
 
 		[Fact]
 		public void SignsUnlockAndShowStarsWhenProgressChanges()
@@ -195,7 +195,7 @@ namespace BugAcademy.Tests
 			Assert.Equal(new[] { panel.enabledSprite, panel.disabledSprite, panel.disabledSprite }, panel.starsImages.Select(i => i.sprite));
 		}
 
-		// ---------- J9 options ----------
+		// ---------- options ----------
 
 		static HorizontalSelection Picker<T>(out T data) where T : HorizontalSelectionData
 		{
@@ -304,7 +304,7 @@ namespace BugAcademy.Tests
 			Assert.Equal(0, GameProgress.Instance.GetStars(1));
 		}
 
-		// ---------- J10 rebinding ----------
+		// ---------- rebinding ----------
 
 		static ControlsSelection Rebinder(int actionId, out ControlsMenu menu)
 		{

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace BugAcademy.Tests
 {
-	/// <summary>Cameras (J29), sounds (J30), decorative motion and the TV (J34).</summary>
+	/// <summary>Cameras, sounds, decorative motion and the TV.</summary>
 	public class PresentationTests : GameTest
 	{
 		static FollowCamera NewFollowCamera(Vector3 offset)
@@ -55,7 +55,7 @@ namespace BugAcademy.Tests
 			Assert.True((expected - actual).magnitude < tolerance, $"expected {expected}, got {actual}");
 		}
 
-		// J29
+		// cameras
 		[Fact]
 		public void CameraFollowsTheMainBugAndUiCameraMirrorsIt()
 		{
@@ -194,7 +194,7 @@ namespace BugAcademy.Tests
 				Assert.Equal((-1f, 1f), (Mathf.Round(swing.Min() * 10) / 10, Mathf.Round(swing.Max() * 10) / 10));
 		}
 
-		// J30
+		// sounds
 		[Fact]
 		public void ActivatedSoundPlaysOnItsChannelAndHoldsItAgainstAnEqualOne()
 		{
@@ -365,7 +365,7 @@ namespace BugAcademy.Tests
 			Assert.True(source.isPlaying);
 		}
 
-		// J34
+		// the TV and decorative motion
 		[Fact]
 		public void TvPausesWithTheSceneAndFadesWithDistance()
 		{

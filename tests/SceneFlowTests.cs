@@ -435,7 +435,7 @@ namespace BugAcademy.Tests
 			Assert.Equal(menuId == ID.Menu_LevelSelection, LevelProgress.currentLevelProgress == played);
 		}
 
-		// J35 the start
+		// the start
 		static int RunExample(out string output, params string[] args)
 		{
 			TextWriter stdout = System.Console.Out, stderr = System.Console.Error;

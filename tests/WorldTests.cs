@@ -7,7 +7,7 @@ using Xunit;
 
 namespace BugAcademy.Tests
 {
-	/// <summary>J20 score counters, J21 breakable objects, J22 spawning.</summary>
+	/// <summary>Score counters, breakable objects, spawning.</summary>
 	public class WorldTests : GameTest
 	{
 		/// <summary>A component on an inactive object, woken by Wake after its fields are set.</summary>
@@ -61,7 +61,7 @@ namespace BugAcademy.Tests
 
 		static int Alive<T>() where T : Object { return Object.FindObjectsOfType<T>().Length; }
 
-		// ---------------- J20 ----------------
+		// ---------------- score counters ----------------
 
 		[Fact]
 		public void LevelScene_TakesItsScoreFromThePointsAndTimeCounters()
@@ -169,7 +169,7 @@ namespace BugAcademy.Tests
 			Assert.Equal(100f, height.GetPoints());
 		}
 
-		// ---------------- J21 ----------------
+		// ---------------- breakable objects ----------------
 
 		[Fact]
 		public void CollisionDestructible_BreaksWhenHitsAboveMinForceUseUpItsHealth()
@@ -250,7 +250,7 @@ namespace BugAcademy.Tests
 			Assert.Equal("2/2", finish.GetLabelText());
 		}
 
-		// ---------------- J22 ----------------
+		// ---------------- spawning ----------------
 
 		[Fact]
 		public void Dispencer_KeepsFloorOfCountAlive_SpawningEachIntervalAfterItsEffects()
