@@ -84,7 +84,7 @@ namespace BugAcademy.Tests
 
 		static Pizza NewPizza(Transform parent, MyIndicator arrow)
 		{
-			Pizza pizza = Make<Pizza>(p =>
+			return Make<Pizza>(p =>
 			{
 				p.transform.SetParent(parent, false);
 				p.rigidbody = p.gameObject.AddComponent<Rigidbody>();
@@ -94,7 +94,6 @@ namespace BugAcademy.Tests
 				p.offScreenTarget.indicatorPrefab = arrow;
 				p.dynamicObject = p.gameObject.AddComponent<DynamicObject>();
 			});
-			return pizza;
 		}
 
 		static TargetCow NewTargetCow() => Make<TargetCow>(c =>
