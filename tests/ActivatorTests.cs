@@ -16,9 +16,9 @@ namespace BugAcademy.Tests
 			go.transform.position = new Vector3(0, y, 0);
 			go.AddComponent<Rigidbody>().useGravity = false;
 			go.AddComponent<BoxCollider>();
-			DynamicObject obj = go.AddComponent<DynamicObject>();
-			obj.type = type;
-			return obj;
+			DynamicObject dynamicObject = go.AddComponent<DynamicObject>();
+			dynamicObject.type = type;
+			return dynamicObject;
 		}
 
 		static Collider Col(Component c) { return c.GetComponent<Collider>(); }
