@@ -265,7 +265,7 @@ namespace BugAcademy
 						var releasePower = 1 - controls.action3KeyValue;
 						// Thrust is opposite the nozzle, bent toward the stick input, normalized,
 						// then scaled by release power and the sprint multiplier.
-						this.mainRigidbody.AddForceAtPosition((controls.moveVector * sprintReleaseMultiplier + this.particles.transform.TransformDirection(new Vector3(0, 0, -1))).normalized * maxReleaseStrength * fluidReleaseStrengthMod * releasePower * sprintReleaseMultiplier, this.mainRigidbody.transform.TransformPoint(new Vector3(0, 0, 0)));
+						this.mainRigidbody.AddForceAtPosition((controls.moveVector * sprintReleaseMultiplier + this.particles.transform.TransformDirection(Vector3.back)).normalized * maxReleaseStrength * fluidReleaseStrengthMod * releasePower * sprintReleaseMultiplier, this.mainRigidbody.transform.TransformPoint(Vector3.zero));
 					}
 				}
 			}

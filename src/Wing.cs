@@ -15,7 +15,7 @@ namespace BugAcademy
 		public float length = 1;
 
 		// wing's axis of rotation is z
-		private static Vector3 axisVector = new Vector3(0, 0, 1);
+		private static Vector3 axisVector = Vector3.forward;
 
 		private void Start()
 		{
