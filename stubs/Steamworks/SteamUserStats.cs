@@ -40,10 +40,16 @@ namespace Steamworks
 			}
 		}
 
+		/// <summary>A downloaded range: its entries, their details and the indices read so far.</summary>
+		private class Download
+		{
+			public LeaderboardEntry_t[] entries;
+			public int[][] details;
+			public readonly HashSet<int> read = new HashSet<int>();
+		}
+
 		private static readonly List<Board> boards = new List<Board>();
-		private static readonly Dictionary<ulong, LeaderboardEntry_t[]> downloads = new Dictionary<ulong, LeaderboardEntry_t[]>();
-		private static readonly Dictionary<ulong, int[][]> downloadDetails = new Dictionary<ulong, int[][]>();
-		private static readonly Dictionary<ulong, HashSet<int>> downloadsRead = new Dictionary<ulong, HashSet<int>>();
+		private static readonly Dictionary<ulong, Download> downloads = new Dictionary<ulong, Download>();
 		private static readonly HashSet<string> achievements = new HashSet<string>();
 		private static ulong lastDownload;
 		private static long lastUpload;
@@ -54,8 +60,6 @@ namespace Steamworks
 			{
 				boards.Clear();
 				downloads.Clear();
-				downloadDetails.Clear();
-				downloadsRead.Clear();
 				achievements.Clear();
 				lastDownload = 0;
 				lastUpload = 0;
@@ -155,9 +159,7 @@ namespace Steamworks
 				}
 			}
 			lastDownload++;
-			downloads[lastDownload] = entries.ToArray();
-			downloadDetails[lastDownload] = details.ToArray();
-			downloadsRead[lastDownload] = new HashSet<int>();
+			downloads[lastDownload] = new Download { entries = entries.ToArray(), details = details.ToArray() };
 			LeaderboardScoresDownloaded_t result = new LeaderboardScoresDownloaded_t { m_hSteamLeaderboard = hSteamLeaderboard, m_hSteamLeaderboardEntries = new SteamLeaderboardEntries_t(lastDownload), m_cEntryCount = entries.Count };
 			return SteamAPI.QueueResult(result);
 		}
@@ -169,24 +171,18 @@ namespace Steamworks
 		public static bool GetDownloadedLeaderboardEntry(SteamLeaderboardEntries_t hSteamLeaderboardEntries, int index, out LeaderboardEntry_t pLeaderboardEntry, int[] pDetails, int cDetailsMax)
 		{
 			pLeaderboardEntry = default(LeaderboardEntry_t);
-			LeaderboardEntry_t[] entries;
-			if (!downloads.TryGetValue(hSteamLeaderboardEntries.m_SteamLeaderboardEntries, out entries) || index < 0 || index >= entries.Length)
+			Download download;
+			if (!downloads.TryGetValue(hSteamLeaderboardEntries.m_SteamLeaderboardEntries, out download) || index < 0 || index >= download.entries.Length)
 				return false;
-			pLeaderboardEntry = entries[index];
+			pLeaderboardEntry = download.entries[index];
 			if (pDetails != null)
 			{
-				int[] details = downloadDetails[hSteamLeaderboardEntries.m_SteamLeaderboardEntries][index];
+				int[] details = download.details[index];
 				Array.Copy(details, pDetails, Math.Min(Math.Min(cDetailsMax, pDetails.Length), details.Length));
 			}
-			ulong handle = hSteamLeaderboardEntries.m_SteamLeaderboardEntries;
-			HashSet<int> read = downloadsRead[handle];
-			read.Add(index);
-			if (read.Count == entries.Length)
-			{
-				downloads.Remove(handle);
-				downloadDetails.Remove(handle);
-				downloadsRead.Remove(handle);
-			}
+			download.read.Add(index);
+			if (download.read.Count == download.entries.Length)
+				downloads.Remove(hSteamLeaderboardEntries.m_SteamLeaderboardEntries);
 			return true;
 		}
 
